@@ -1,0 +1,148 @@
+using talbeno.Common;
+using talbeno.ViewModels;
+using HandyControl.Controls;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace talbeno.UserComponent
+{
+    /// <summary>
+    /// OrgSetView.xaml 的交互逻辑
+    /// </summary>
+    public partial class OrgSetView : UserControl
+    {
+        public delegate void CloseSet(String value1);
+        public CloseSet closeSet;
+        JArray reader = new JArray();
+        JArray style = new JArray();
+
+        public OrgSetView()
+        {
+            InitializeComponent();
+            this.Loaded += new RoutedEventHandler(OrgSetView_Loaded);
+        }
+
+        private void OrgSetView_Loaded(object sender, RoutedEventArgs e)
+        {
+            DataContext = new OriginalSetViewModel();
+        }
+
+        private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            APP.OriSetArray.RemoveAll();
+            TransData("");
+        }
+        private void TransData(String u)
+        {
+            style.RemoveAll();
+            reader.RemoveAll();
+            closeSet(u);
+        }
+
+        private void CheckBox_Click(object sender, RoutedEventArgs e)
+        {
+            CheckBox checkBox = sender as CheckBox;
+            string checktext = checkBox.Content.ToString();
+
+            if (checkBox != null)
+            {
+                if (checkBox.IsChecked.GetValueOrDefault())
+                {
+                    if (reader.Count < 3)
+                    {
+                        reader.Add(checktext);
+                    }
+                    else
+                    {
+                        HandyControl.Controls.MessageBox.Show("最多只能选中3个选项");
+                        checkBox.IsChecked = false;
+                    }
+                }
+                else
+                {
+                    for (int i = 0; i < reader.Count; i++)
+                    {
+                        if (reader[i].ToString() == checktext)
+                        {
+                            reader.RemoveAt(i);
+                        }
+                    }
+                }
+            }
+        }
+        private void CheckBox_Click2(object sender, RoutedEventArgs e)
+        {
+            CheckBox checkBox = sender as CheckBox;
+            string checktext = checkBox.Content.ToString();
+
+            if (checkBox != null)
+            {
+                if (checkBox.IsChecked.GetValueOrDefault())
+                {
+                    if (style.Count < 3)
+                    {
+                        style.Add(checktext);
+                    }
+                    else
+                    {
+                        HandyControl.Controls.MessageBox.Show("最多只能选中3个选项");
+                        checkBox.IsChecked = false;
+                    }
+                }
+                else
+                {
+                    for (int i = 0; i < style.Count; i++)
+                    {
+                        if (style[i].ToString() == checktext)
+                        {
+                            style.RemoveAt(i);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            APP.OriSetArray.RemoveAll();
+            TransData("");
+        }
+
+        private void Article_Click(object sender, RoutedEventArgs e)
+        {
+            APP.ChangeType = ((sender as FrameworkElement).DataContext as Models.TypeModel).Id.ToString();
+        }
+
+        private void Button_Click_1(object sender, RoutedEventArgs e)
+        {
+            APP.OriSetArray.RemoveAll();
+            APP.OriSetArray.Add(APP.ArticleString);
+            if (reader.Count > 0)
+            {
+                String personvalue = string.Join("、", reader);
+                APP.OriSetArray.Add(personvalue);
+            }
+            else
+            {
+                Growl.Warning("请选择对应人群");
+                return;
+            }
+            if (style.Count > 0)
+            {
+                String styletvalue = string.Join("、", style);
+                APP.OriSetArray.Add(styletvalue);
+            }
+            else
+            {
+                Growl.Warning("请选择对应风格");
+                return;
+            } 
+            TransData("");
+        }
+    }
+}
