@@ -36,7 +36,7 @@ namespace talbeno.Api
 
         public static Task<JObject> videoParse(JObject param)
         {
-            return Request.requestWatermark("https://service.example/tuiwen/tts/api/c=1032" + "&v=" + APP.Version + "&t=" + APP.TimeStamp + "&a=" + APP.AppId, "removeWatermark", param);
+            return Request.requestWatermark(APP.BaseUrl_Tuiwen + "/api/c=1032" + "&v=" + APP.Version + "&t=" + APP.TimeStamp + "&a=" + APP.AppId, "removeWatermark", param);
         }
         public static Task<JObject> SendInvoice(JObject param)
         {

@@ -489,6 +489,11 @@ namespace talbeno.UserComponent
 
 
 
+        //切换登录方式
+        private void SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+        }
+
         //关闭登录组件
         private void clickClose(object sender, RoutedEventArgs e)
         {

@@ -115,7 +115,9 @@ namespace talbeno.UserComponent
 
         private void Article_Click(object sender, RoutedEventArgs e)
         {
-            APP.ChangeType = ((sender as FrameworkElement).DataContext as Models.TypeModel).Id.ToString();
+            var model = (sender as FrameworkElement).DataContext as Models.TypeModel;
+            APP.ChangeType = model.Id.ToString();
+            APP.ArticleString = model.Name;
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)

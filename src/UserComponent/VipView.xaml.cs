@@ -11,7 +11,6 @@ using talbeno.Models;
 using talbeno.Utils;
 using talbeno.ViewModels;
 using HandyControl.Controls;
-using HandyControl.Data;
 using Newtonsoft.Json.Linq;
 
 namespace talbeno.UserComponent

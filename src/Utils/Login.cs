@@ -15,7 +15,7 @@ namespace talbeno.Utils
 {
     class Login
     {
-        static MainWindow mainWindow = System.Windows.Application.Current.Windows.Cast<System.Windows.Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
+        static MainWindow mainWindow => System.Windows.Application.Current.Windows.Cast<System.Windows.Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
         /// <summary>
         /// 获取用户openid
         /// </summary>

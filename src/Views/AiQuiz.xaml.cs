@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using HandyControl.Tools.Extension;
 using talbeno.Api;
 
 namespace talbeno.Views

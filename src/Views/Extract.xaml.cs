@@ -21,7 +21,6 @@ using TencentCloud.Asr.V20190614.Models;
 using TencentCloud.Asr.V20190614;
 using TencentCloud.Common;
 using TencentCloud.Common.Profile;
-using HandyControl.Themes;
 
 namespace talbeno.Views
 {

@@ -1,3 +1,4 @@
+using talbeno.Api;
 using talbeno.Common;
 using talbeno.Models;
 using talbeno.Utils;
@@ -94,6 +95,15 @@ namespace talbeno.Views
 
             _mainWindow._loading.Visibility = Visibility.Visible;
             _mainWindow._loading.TextBox.Text = "正在提取";
+            var res = await RequestApi.GetDictInfo(postData);
+            if (res != null && res["code"].ToString() == "200")
+            {
+                outputText.Text = string.Join("\n", res["data"]["results"]);
+            }
+            else
+            {
+                Growl.Warning("提取失败，请联系客服或稍后重试");
+            }
             _mainWindow._loading.Visibility = Visibility.Collapsed;
         }
 

@@ -1,14 +1,11 @@
 using talbeno.Api;
 using talbeno.Common;
-using talbeno.Component;
 using talbeno.Models;
-using talbeno.Mysql;
 using talbeno.ViewModels;
 
 using talbeno.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HandyControl.Data;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using talbeno.Analyze;
 using talbeno.Api;
 using talbeno.Common;
 using talbeno.Models;
