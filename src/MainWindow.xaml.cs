@@ -331,6 +331,7 @@ namespace talbeno
         {
             adornerLayer.Remove(adornerOrgSetView);
             JBImage.Visibility = Visibility.Visible;
+            original.ChangeDict();
 
         }
 

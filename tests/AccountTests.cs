@@ -106,15 +106,20 @@ namespace talbeno.Tests
         }
 
         [Fact]
-        public async Task AdReportsFollowTheMarket()
+        public async Task AdsReportFirstLoginAndPurchase()
         {
             UserInfo.UpdateSettingString("vipendtime", "2030-01-01");
-            Advertisement.AdVipPay("");
+            Advertisement.AdVipPay("2030-01-01");
             Advertisement.AdFirstLogin("0");
+            Advertisement.AdVipPay("");
             Advertisement.AdFirstLogin("1");
-            await Task.Delay(500);
+            for (int i = 0; i < 100 && TestServer.Server.Ads.Count < 2; i++)
+            {
+                await Task.Delay(50);
+            }
+            await Task.Delay(100);
             var types = TestServer.Server.Ads.Select(a => a["param"]["type"].ToString()).ToList();
-            Assert.Contains("vipPay", types);
+            Assert.Single(types, "vipPay");
             Assert.Single(types, "firstLogin");
         }
     }
