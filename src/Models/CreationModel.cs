@@ -36,24 +36,31 @@ namespace talbeno.Models
             "启事文书", "主要事迹", "入职报告", "岗位事迹", "心得体会", "工作总结", "分析报告", "活动方案", "检讨书", "述职报告"
         };
 
-        public ObservableCollection<CreationContentModel> templateDatas { get; set; } = new ObservableCollection<CreationContentModel>();
+        private static readonly ObservableCollection<CreationContentModel> templateList = new ObservableCollection<CreationContentModel>();
 
-        public ObservableCollection<DocumentsModel> documentsModels { get; set; } = new ObservableCollection<DocumentsModel>();
+        private static readonly ObservableCollection<DocumentsModel> documentList = new ObservableCollection<DocumentsModel>();
 
-        public CreationModel()
+        public ObservableCollection<CreationContentModel> templateDatas => templateList;
+
+        public ObservableCollection<DocumentsModel> documentsModels => documentList;
+
+        /// <summary>
+        /// 目录只建一次，并写入 templateDatas 设置
+        /// </summary>
+        static CreationModel()
         {
             for (int i = 0; i < templates.Length; i++)
             {
                 foreach (var (title, promptId) in templates[i])
                 {
-                    templateDatas.Add(new CreationContentModel() { title = title, type = (i + 1).ToString(), promptId = promptId, url = "" });
+                    templateList.Add(new CreationContentModel() { title = title, type = (i + 1).ToString(), promptId = promptId, url = "" });
                 }
             }
             for (int i = 0; i < documents.Length; i++)
             {
-                documentsModels.Add(new DocumentsModel() { title = documents[i], promptId = (201 + i).ToString() });
+                documentList.Add(new DocumentsModel() { title = documents[i], promptId = (201 + i).ToString() });
             }
-            UserInfo.UpdateSettingString("templateDatas", JsonConvert.SerializeObject(templateDatas));
+            UserInfo.UpdateSettingString("templateDatas", JsonConvert.SerializeObject(templateList));
         }
 
         public CreationContentModel GetCreationContentModel(string promptId)
