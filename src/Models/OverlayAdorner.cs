@@ -21,6 +21,12 @@ namespace talbeno.Models
 
         protected override Visual GetVisualChild(int index) => child;
 
+        // 半透明背景盖住整个元素，并挡住下面的点击
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(new SolidColorBrush(Color.FromArgb(0xCC, 0xFF, 0xFF, 0xFF)), null, new Rect(AdornedElement.RenderSize));
+        }
+
         protected override Size MeasureOverride(Size constraint)
         {
             child.Measure(AdornedElement.RenderSize);

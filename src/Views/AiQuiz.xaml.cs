@@ -148,6 +148,7 @@ namespace talbeno.Views
 
             // Typing state is reset before the request, because chunks can arrive before the await
             // returns.
+            timer?.Stop();
             result = "";
             isResult = false; isWriting = true; currentIndex = 0;
             var res = await RequestApi.ChatApi2(payload);
@@ -255,8 +256,8 @@ namespace talbeno.Views
 
         }
         /// <summary>
-        /// Removes the first message whose content equals text, together with the entry just before
-        /// it, then saves the history.
+        /// Removes the first message whose content equals text, together with its pair (a question
+        /// with the answer after it, an answer with the question before it), then saves the history.
         /// </summary>
         private void delete(string text)
         {
@@ -266,8 +267,9 @@ namespace talbeno.Views
                 var item = Messages[i];
                 if (item.content.Equals(text))
                 {
-                    Messages.RemoveAt(i - 1);
-                    Messages.Remove(item);
+                    int first = item.type == "1" ? i : i - 1;
+                    Messages.RemoveAt(first);
+                    Messages.RemoveAt(first);
                     ChangeMessage();
                     Utils.UserInfo.UpdateSettingString("aiDialoageRecord", JsonConvert.SerializeObject(Messages));
 

@@ -338,7 +338,7 @@ namespace talbeno.Views
             {
                 SetCell.Visibility = Visibility.Hidden;
             }
-            this.DataContext = new OriginalSetViewModel();
+            this.DataContext = viewModel = new OriginalSetViewModel();
         }
 
         private void Border_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
