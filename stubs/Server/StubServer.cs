@@ -108,7 +108,7 @@ namespace talbeno.Server
                         string d = request.QueryString["d"];
                         string key = c + d[3] + d[7] + d[11] + d[15];
                         string json = DesUtil.Decrypt(body, key);
-                        Write(response, json == "error" ? "error" : DesUtil.Encrypt(Account(JObject.Parse(json)).ToString(), key));
+                        Write(response, json == "error" ? "error" : DesUtil.Encrypt(Account(JObject.Parse(json), host).ToString(), key));
                     }
                     else
                     {
@@ -158,8 +158,9 @@ namespace talbeno.Server
             }
         }
 
-        /// <summary>The account service (request): log-in, user info, billing, advice.</summary>
-        JObject Account(JObject o)
+        /// <summary>The account service (request): log-in, user info, billing, advice. The SMS code and
+        /// the address that confirms each new QR or app-scan scene are printed to the console.</summary>
+        JObject Account(JObject o, string host)
         {
             JObject p = (JObject)o["param"];
             string cmd = (string)o["cmd"];
@@ -169,12 +170,15 @@ namespace talbeno.Server
                 switch (cmd)
                 {
                     case "SendAuthCode":
-                        return new JObject { { "status", "0" }, { "authcode", Random.Shared.Next(1000, 10000).ToString() } };
+                        string authcode = Random.Shared.Next(1000, 10000).ToString();
+                        Console.WriteLine("SMS code for " + p["telephone"] + ": " + authcode);
+                        return new JObject { { "status", "0" }, { "authcode", authcode } };
                     case "ThirdPartyLogin":
                         return Login(p);
                     case "WxLoginQrcodeV2":
                         string ticket = Guid.NewGuid().ToString("N");
                         scenes[ticket] = null;
+                        Console.WriteLine("WeChat QR log-in, confirm at " + host + "/confirm?scene=" + ticket);
                         return new JObject { { "status", "0" }, { "ticket", ticket }, { "senceid", ticket } };
                     case "GetWxLoginInfo":
                         scenes.TryGetValue((string)p["senceid"] ?? "", out string openid);
@@ -184,6 +188,7 @@ namespace talbeno.Server
                         {
                             string scene = Guid.NewGuid().ToString("N");
                             scenes[scene] = null;
+                            Console.WriteLine("App-scan log-in, confirm at " + host + "/confirm?scene=" + scene);
                             return new JObject { { "status", "0" }, { "data", new JObject { { "scene_id", scene } } } };
                         }
                         scenes.TryGetValue((string)p["scene_id"] ?? "", out string scanned);
