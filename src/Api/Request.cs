@@ -207,11 +207,11 @@ namespace talbeno.Api
             {
                 Content = content
             };
-            var response = await httpClient.SendAsync(request,
+            using var response = await httpClient.SendAsync(request,
                 HttpCompletionOption.ResponseHeadersRead);
-            Stream stream = await response.Content.ReadAsStreamAsync();
+            using Stream stream = await response.Content.ReadAsStreamAsync();
 
-            StreamReader reader = new StreamReader(stream, Encoding.UTF8);
+            using StreamReader reader = new StreamReader(stream, Encoding.UTF8);
             String line;
             while ((line = await reader.ReadLineAsync()) != null)
             {

@@ -14,6 +14,7 @@ namespace talbeno.Utils
         public static void UseTheScrollViewerScrolling(FrameworkElement fElement)
         {
             fElement.PreviewMouseWheel += new MouseWheelEventHandler((sender, e) => {
+                e.Handled = true;
                 MouseWheelEventArgs e1 = new MouseWheelEventArgs(e.MouseDevice,
                                                                  e.Timestamp,
                                                                  e.Delta);

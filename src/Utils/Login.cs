@@ -33,6 +33,7 @@ namespace talbeno.Utils
             if (null == resultjson["access_token"])
             {
                 Growl.Info("登录失败，请联系客服或稍后重试", "");
+                mainWindow._loading.Visibility = Visibility.Collapsed;
                 return;
             }
             getUserName((String)resultjson["openid"], (String)resultjson["access_token"]);
@@ -66,13 +67,14 @@ namespace talbeno.Utils
             if (info["status"].ToString() != "0")
             {
                 System.Windows.MessageBox.Show((string)info["descinfo"]);
+                mainWindow._loading.Visibility = Visibility.Collapsed;
                 return;
             }
             APP.UserId = info["userid"].ToString();
             UserInfo.UpdateSettingString("sid", info["sid"].ToString());
             UserInfo.UpdateSettingString("userid", info["userid"].ToString());
             Advertisement.AdFirstLogin((string)info["isFirstLogin"]);
-
+            await GetUserInfo();
         }
         /// <summary>
         /// 获取用户信息

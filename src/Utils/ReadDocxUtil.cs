@@ -33,6 +33,7 @@ namespace talbeno.Utils
                 catch (Exception)
                 {
                     fs.Close();
+                    throw;
                 }
                 
             }

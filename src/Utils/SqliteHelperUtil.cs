@@ -123,8 +123,8 @@ namespace talbeno.Utils
         public List<WritingModel> queryAllWritingModels()
         {
             string sql = "select * from writing_model_info order by writeId desc";
-            SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
-            SQLiteDataReader reader = command.ExecuteReader();
+            using SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
+            using SQLiteDataReader reader = command.ExecuteReader();
             List<WritingModel> ret = new List<WritingModel>();
             while (reader.Read())
             {

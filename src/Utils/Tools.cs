@@ -120,7 +120,7 @@ namespace talbeno.Utils
 
             openFileDialog.Title = APP.AppName + "-选择图片";
             openFileDialog.RestoreDirectory = true;
-            openFileDialog.Multiselect = true;
+            openFileDialog.Multiselect = false;
             openFileDialog.Filter = "图片|*.png;*.jpg;*.jpeg";
 
             if (openFileDialog.ShowDialog() == DialogResult.OK)
@@ -130,7 +130,7 @@ namespace talbeno.Utils
 
                 var name = files.Substring(files.LastIndexOf("\\") + 1).Split(".")[0];
                 var now = DateTime.Now;
-                var url = AliyunOssUtil.upload("web2/winImage/"+ now.Year.ToString()+"/"+ now.Month.ToString()+"/"+ now.Day.ToString()+"/" + APP.UserId + System.DateTimeOffset.Now.ToUnixTimeSeconds() + ".png", files);
+                var url = AliyunOssUtil.upload("web2/winImage/"+ now.Year.ToString()+"/"+ now.Month.ToString()+"/"+ now.Day.ToString()+"/" + APP.UserId + System.DateTimeOffset.Now.ToUnixTimeSeconds() + System.IO.Path.GetExtension(files), files);
                 Growl.Success("图片上传成功", "");
                 return url.ToString();
             }
