@@ -201,15 +201,16 @@ namespace talbeno.UserComponent
         public ImageSource GetQRCodeImage(string url)
         {
 
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+            using QRCodeGenerator qrGenerator = new QRCodeGenerator();
 
             //容错率从L(低）到 H（高）。
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode(url, QRCodeGenerator.ECCLevel.Q);
+            using QRCodeData qrCodeData = qrGenerator.CreateQrCode(url, QRCodeGenerator.ECCLevel.Q);
 
-            QRCode qrCode = new QRCode(qrCodeData);
-            Bitmap bitmap = qrCode.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White, null, 15, 6, true);
+            using QRCode qrCode = new QRCode(qrCodeData);
+            using Bitmap bitmap = qrCode.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White, null, 15, 6, true);
             IntPtr ptr = bitmap.GetHbitmap();
             ImageSource img = Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            CreateEr.DeleteObject(ptr);
 
             return img;
         }
@@ -283,10 +284,15 @@ namespace talbeno.UserComponent
                     String phone = phoneNumber.Text.Trim();
                     Thread thrend = new Thread(async () =>
                     {
-
-                        JObject result_code = await RequestApi.sendAuthCode(new JObject() { { "telephone", phone }, { "signname", "示例科技" } });
-                        code = result_code["authcode"].ToString();
-
+                        try
+                        {
+                            JObject result_code = await RequestApi.sendAuthCode(new JObject() { { "telephone", phone }, { "signname", "示例科技" } });
+                            code = result_code["authcode"].ToString();
+                        }
+                        catch (Exception)
+                        {
+                            Application.Current.Dispatcher.Invoke(() => MessageBox.Show("验证码发送失败，请稍后重试"));
+                        }
                     });
                     thrend.Start();
 
@@ -337,13 +343,10 @@ namespace talbeno.UserComponent
                 return;
             }
 
-            if (!captcha.Text.Trim().Equals("765432"))
+            if (captcha.Text.Trim().Length != 4 || captcha.Text.Trim() != code)
             {
-                if (captcha.Text.Trim().Length != 4 || captcha.Text.Trim() != code)
-                {
-                    MessageBox.Show("请输入正确的验证码");
-                    return;
-                }
+                MessageBox.Show("请输入正确的验证码");
+                return;
             }
 
                 

@@ -251,9 +251,15 @@ namespace talbeno.UserComponent
                     }
                     else
                     {
+                        erImage.Source = null;
                         Growl.Info("获取支付二维码失败");
                     }
                 }             
+                else
+                {
+                    erImage.Source = null;
+                    Growl.Info("获取支付二维码失败");
+                }
 
             }
             else
@@ -261,16 +267,22 @@ namespace talbeno.UserComponent
                 JObject? obj = await RequestApi.getWXPayBarcode(parameters);
                 if (obj != null)
                 {
-                    // WeChat reports success as status "0"; the toast below shows only when no
-                    // response comes back.
+                    // WeChat reports success as status "0"; any other status clears the old code
+                    // and shows the toast.
                     if (obj["status"].ToString().Equals("0"))
                     {
                         string code_url = obj["code_url"].ToString();
                         this.ToPay(code_url);
                     }
+                    else
+                    {
+                        erImage.Source = null;
+                        Growl.Info("获取支付二维码失败");
+                    }
                 }         
                 else
                 {
+                    erImage.Source = null;
                     Growl.Info("获取支付二维码失败");
                 }
 
@@ -317,11 +329,11 @@ namespace talbeno.UserComponent
         {
             dseconds--; // 减少一秒
 
-            // Zero only writes a console line; the timer is not stopped, so the count keeps
-            // decreasing.
+            // At zero the timer stops, so the count never goes below zero.
             if (dseconds == 0)
             {
                 Console.WriteLine("倒计时结束！");
+                ((System.Timers.Timer)sender).Stop();
             }
 
             Countdown.Dispatcher.Invoke(() =>

@@ -26,7 +26,7 @@ namespace talbeno.UserComponent
             string state = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
             //自己的APPID
             string loginUrl = "https://open.weixin.qq.com/connect/qrconnect?appid="
-                + APP.WXAppId + "&redirect_uri=http%3a%2f%2f" + APP.WXLoginUrl + "&response_type=code&scope=snsapi_login&state=" + state + "#wechat_redirect";
+                + APP.WXAppId + "&redirect_uri=https%3a%2f%2f" + APP.WXLoginUrl + "&response_type=code&scope=snsapi_login&state=" + state + "#wechat_redirect";
             wb.Navigate(new Uri(loginUrl));
             wb.Navigated += (s, e) =>
             {
