@@ -579,6 +579,12 @@ namespace talbeno
         void wc_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
             showDownloadPropress.Visibility = Visibility.Hidden;
+            if (e.Error != null || e.Cancelled)
+            {
+                MessageBox.Show("下载失败，请稍后重试");
+                showUpgradePopup.Visibility = Visibility.Visible;
+                return;
+            }
             showDownloadComplete.Visibility = Visibility.Visible;
         }
 
@@ -625,9 +631,16 @@ namespace talbeno
                 string aiWriteeOldPath = System.IO.Path.Combine(path, APP.AppName + ".old");
                 //关闭当前应用程序
                 this.Close();
-                System.IO.File.Move(aiWriteePath, aiWriteeOldPath);
-
-                System.IO.File.Move(ziFilename, aiWriteePath);
+                System.IO.File.Move(aiWriteePath, aiWriteeOldPath, true);
+                try
+                {
+                    System.IO.File.Move(ziFilename, aiWriteePath);
+                }
+                catch
+                {
+                    System.IO.File.Move(aiWriteeOldPath, aiWriteePath);
+                    throw;
+                }
                 System.Diagnostics.Process.Start(aiWriteePath);
             }
             catch (Exception ex)

@@ -139,6 +139,7 @@ namespace talbeno.Views
             Messages.Add(new ChatMessage("/Assets/Images/1_icon3.png", "Transparent", text, "1"));
             Messages.Add(new ChatMessage("/Assets/Images/1_icon2.png", "#F5F5F5", "", "0"));
 
+            questionText.Text = "";
             ChangeMessage();
             Loading.Visibility = Visibility.Visible;
             SendBtn.Visibility = Visibility.Hidden;
@@ -151,7 +152,20 @@ namespace talbeno.Views
             timer?.Stop();
             result = "";
             isResult = false; isWriting = true; currentIndex = 0;
-            var res = await RequestApi.ChatApi2(payload);
+            try
+            {
+                var res = await RequestApi.ChatApi2(payload);
+            }
+            catch (Exception)
+            {
+                HandyControl.Controls.Growl.Info("服务器请求失败");
+            }
+            // A stream that failed or ended without the '|' marker is closed here, so the timer
+            // can finish and isWriting goes back to false.
+            if (!result.EndsWith("|"))
+            {
+                MyClass_MyEvent("|");
+            }
             // This runs when the request returns, and the typing timer may still be running.
             Loading.Visibility = Visibility.Hidden;
             SendBtn.Visibility = Visibility.Visible;
@@ -216,7 +230,6 @@ namespace talbeno.Views
         }
         private void ChangeMessage() {
 
-            questionText.Text = "";
             textList.ItemsSource = Messages;
             var items = textList.Items;
             var count = items.Count;

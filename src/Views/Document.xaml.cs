@@ -67,8 +67,10 @@ namespace talbeno.Views
             // The view model's Gongshi list feeds the radio buttons of the Excel formula panel
             // through this DataContext.
             DataContext = viewModel;
-            // Streamed chunks reach MyClass_MyEvent through this subscription.
-            Request.MyEvent1038 += MyClass_MyEvent;
+            // Streamed chunks reach MyClass_MyEvent through this subscription, held only while the
+            // page is shown.
+            Loaded += (s, e) => Request.MyEvent1038 += MyClass_MyEvent;
+            Unloaded += (s, e) => Request.MyEvent1038 -= MyClass_MyEvent;
         }
         /// <summary>
         /// Content is bound to the item's type, so gs ends up holding the same string initGongshi

@@ -163,8 +163,8 @@ namespace talbeno.Views
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Title = APP.AppName + "-选择音视频文件";
             openFileDialog.RestoreDirectory = true;
-            openFileDialog.Multiselect = true;
-            openFileDialog.Filter = "音视频文件|*.mp3;*.mp4;*.mav;*.acc;*.ops";
+            openFileDialog.Multiselect = false;
+            openFileDialog.Filter = "音视频文件|*.mp3;*.mp4;*.wav;*.aac;*.ops";
             if (openFileDialog.ShowDialog() == true)
             {
                 Growl.Info("音视频文件上传中");
@@ -287,6 +287,9 @@ namespace talbeno.Views
 
             timer.Tick += async delegate
             {
+                // Stopped while the request is out, so ticks never overlap; restarted below while
+                // the task is still running.
+                timer.Stop();
 
                 var postData1 = new JObject();
                 postData1.Add("taskId", taskId);
@@ -333,10 +336,18 @@ namespace talbeno.Views
 
                         timer.Stop();
                     }
+                    else
+                    {
+                        timer.Start();
+                    }
 
                 }
                 catch
                 {
+                    if ("1" == type) { loading_improtCopywritingForLink.Visibility = Visibility.Hidden; }
+                    if ("2" == type) { loading_improtCopywritingForMedio.Visibility = Visibility.Hidden; }
+                    if ("3" == type) { loading_improtCopywritingForText.Visibility = Visibility.Hidden; }
+                    System.Windows.MessageBox.Show("解析失败", "");
 
                     timer.Stop();
 
@@ -366,7 +377,7 @@ namespace talbeno.Views
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Title = APP.AppName + "-选择文本文件";
             openFileDialog.RestoreDirectory = true;
-            openFileDialog.Multiselect = true;
+            openFileDialog.Multiselect = false;
             openFileDialog.Filter = "文本文件|*.txt;*.doc;*.docx;*.ass;*.srt";
             if (openFileDialog.ShowDialog() == true)
             {
@@ -374,7 +385,7 @@ namespace talbeno.Views
                 loading_improtCopywritingForText.Visibility = Visibility.Visible;
 
                 string filePath = openFileDialog.FileName;
-                string fileFormat = filePath.Substring(filePath.LastIndexOf("\\") + 1).Split(".").Last();
+                string fileFormat = filePath.Substring(filePath.LastIndexOf("\\") + 1).Split(".").Last().ToLower();
 
                 String contents = "";
                 try

@@ -55,7 +55,7 @@ namespace talbeno.Views
         //文案生成
         private void ClickInput(object sender, RoutedEventArgs e)
         {
-            var textAll = inputText.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
+            var textAll = inputText.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
 
             if (UserInfo.GetSettingString("vipstatus") != "1")
             {

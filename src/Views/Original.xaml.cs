@@ -68,9 +68,9 @@ namespace talbeno.Views
         private void ClickInput(object sender, RoutedEventArgs e)
         {
             outputText.Text = "";
-            // A CRLF pair is dropped, and a lone LF or CR becomes a comma: "a\r\nb\nc" is sent as
-            // "ab,c".
-            string content = inputText.Text.Replace("\r\n","").Replace("\n", ",").Replace("\r", ",");
+            // Each line break, CRLF or a lone LF or CR, becomes one comma: "a\r\nb\nc" is sent as
+            // "a,b,c".
+            string content = inputText.Text.Replace("\r\n",",").Replace("\n", ",").Replace("\r", ",");
             if ("" == inputText.Text)
             {
                 HandyControl.Controls.Growl.Info("请输入文本");
@@ -107,7 +107,7 @@ namespace talbeno.Views
         private void ClickInput2(object sender, RoutedEventArgs e)
         {
             outputText.Text = "";
-            string content = inputText.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
+            string content = inputText.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
             if ("" == inputText.Text)
             {
                 HandyControl.Controls.Growl.Info("请输入文本");
@@ -261,8 +261,8 @@ namespace talbeno.Views
                 {
                     writingModel.question = "伪原创";
                 }
-                // Stored as input|strength|type. ChooseOriginalModel splits on '|' and reads the
-                // parts by position, so this order must stay.
+                // Stored as input|strength|type. ChooseOriginalModel splits on '|' and reads
+                // strength and type from the end, so this order must stay.
                 writingModel.conditions = inputText.Text + "|" + StrengthSlider.Value + "|" + Common.APP.ChangeType;
                 writingModel.type = 1;
                 writingModel.createTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -376,10 +376,11 @@ namespace talbeno.Views
                 outputText.Text = writingModel.text;
                 if (writingModel.conditions.Length > 0)
                 {
+                    // Strength and type are the last two parts; any '|' belongs to the input.
                     string[] conditonArr = writingModel.conditions.Split("|");
-                    inputText.Text = conditonArr[0];
-                    StrengthSlider.Value = Convert.ToInt32(conditonArr[1]);
-                    initTypeList(conditonArr[2]);
+                    inputText.Text = string.Join("|", conditonArr.Take(conditonArr.Length - 2));
+                    StrengthSlider.Value = Convert.ToInt32(conditonArr[conditonArr.Length - 2]);
+                    initTypeList(conditonArr[conditonArr.Length - 1]);
                 }
             }
         }

@@ -105,8 +105,9 @@ namespace talbeno.Views
                     else
                     {
                         // The file name is the first five characters of desc plus "_去水印", so
-                        // "abcdefg" gives "abcde_去水印"; DownloadSave then adds ".mp4".
-                        string title = output["desc"].ToString();
+                        // "abcdefg" gives "abcde_去水印"; DownloadSave then adds ".mp4". A reply
+                        // without desc gives "_去水印".
+                        string title = output["desc"]?.ToString() ?? "";
                         if (title.Length >5)
                         {
                             title = title.Substring(0, 5);
@@ -152,7 +153,7 @@ namespace talbeno.Views
             if (flag)
             {
                 string selectPath = saveFileDialog.FileName;
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 try
                 {
                     webClient.DownloadFileCompleted += webClient_DownloadFileCompleted;

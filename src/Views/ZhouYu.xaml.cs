@@ -157,10 +157,10 @@ namespace talbeno.Views
         }
         private async void StartPainting()//开始绘画
         {
-            // CRLF must be removed before lone LF or CR are turned into commas. Otherwise one
-            // Windows line break would become ",,". For example, "cat\r\ndog" becomes "catdog" and
-            // "cat\ndog" becomes "cat,dog".
-            var input = inputText.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
+            // CRLF must be replaced before lone LF or CR are turned into commas. Otherwise one
+            // Windows line break would become ",,". For example, "cat\r\ndog" and "cat\ndog" both
+            // become "cat,dog".
+            var input = inputText.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
 
             // Every response branch below, including a null reply, falls through to the end, where
             // the overlay is hidden and the button re-enabled.
@@ -307,7 +307,7 @@ namespace talbeno.Views
             System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
             openFileDialog.Title = Common.APP.AppName + "-选择图片";
             openFileDialog.RestoreDirectory = true;
-            openFileDialog.Multiselect = true;
+            openFileDialog.Multiselect = false;
             openFileDialog.Filter = "图片|*.png;*.jpg;*.jpeg";
             if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
@@ -323,10 +323,9 @@ namespace talbeno.Views
                     var img = FileName.Substring(FileName.LastIndexOf("\\") + 1).Split(".")[0];
                         var date = System.DateTime.Now;
                     // The key is web2/winImage/year/month/day/ followed by the user id, Unix
-                    // seconds and ".png". Month and day are not zero-padded, ".png" is used even
-                    // for a jpg, and two uploads by one user in the same second produce the same
-                    // key.
-                    var url = talbeno.Utils.AliyunOssUtil.upload("web2/winImage/" + date.Year.ToString() + "/" + date.Month.ToString() + "/" + date.Day.ToString() + "/"  +Common.APP.UserId + (DateTimeOffset.Now).ToUnixTimeSeconds() + ".png", FileName);
+                    // seconds and the file's own extension. Month and day are not zero-padded,
+                    // and two uploads by one user in the same second produce the same key.
+                    var url = talbeno.Utils.AliyunOssUtil.upload("web2/winImage/" + date.Year.ToString() + "/" + date.Month.ToString() + "/" + date.Day.ToString() + "/"  +Common.APP.UserId + (DateTimeOffset.Now).ToUnixTimeSeconds() + System.IO.Path.GetExtension(FileName), FileName);
 
                     HandyControl.Controls.Growl.Success("图片上传成功");
                     return url.ToString();

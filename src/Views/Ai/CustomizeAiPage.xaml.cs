@@ -86,14 +86,16 @@ namespace talbeno.Views.Ai
         /// </summary>
         private string result = "";
         /// <summary>
-        /// The page subscribes to Request.MyEvent1038 to receive every streamed chunk.
+        /// The page subscribes to Request.MyEvent1038 while it is shown to receive every streamed
+        /// chunk.
         /// </summary>
         public CustomizeAiPage()
         {
             InitializeComponent();
             viewModel = new CustomizeAiPageViewModel();
             this.DataContext = viewModel;
-            Request.MyEvent1038 += MyClass_MyEvent; // 关联
+            Loaded += (s, e) => Request.MyEvent1038 += MyClass_MyEvent; // 关联
+            Unloaded += (s, e) => Request.MyEvent1038 -= MyClass_MyEvent;
             Loaded += CustomizeAiPage_Loaded;
         }
 
@@ -170,8 +172,8 @@ namespace talbeno.Views.Ai
         private void Xmt_content_click(object sender, RoutedEventArgs e)
         {
             var checkedRadioButton = (RadioButton)sender;
-            // Stays "" until a choice is clicked; it is sent as the "content" key of
-            // conditionsMap.
+            // Stays "" until a choice is clicked or restored; it is sent as the "content" key
+            // of conditionsMap.
             xmtConteng = (String)checkedRadioButton.Content;
         }
 
@@ -1157,8 +1159,8 @@ namespace talbeno.Views.Ai
                     return;
                 }
                 // Only this template sends a keyed "conditionsMap" instead of the positional
-                // array. xmtConteng starts as "" and changes only when a 文案类型 radio is clicked, so
-                // "content" may be sent empty. count.Text is not checked and may also be "".
+                // array. xmtConteng starts as "" and changes only when a 文案类型 radio is clicked or a
+                // saved piece is restored, so "content" may be sent empty. count.Text is not checked and may also be "".
                 conditionslMap.Add("content", xmtConteng);
                 conditionslMap.Add("tone", zdyStyle);
                 conditionslMap.Add("language", zdyLanugh);
@@ -2163,9 +2165,10 @@ namespace talbeno.Views.Ai
 
         #region 初始化组件
         /// <summary>
-        /// Checks every item whose type equals value and clears the rest. Equals here is ordinal
-        /// and case-sensitive. A value that matches nothing leaves the whole group unchecked. The
-        /// other init methods below follow the same rule for their own lists.
+        /// Checks every item whose type equals value and clears the rest, and sets the field that
+        /// the request reads to the restored value. Equals here is ordinal and case-sensitive. A
+        /// value that matches nothing leaves the whole group unchecked. The other init methods
+        /// below follow the same rule for their own lists and fields.
         /// </summary>
         private void initLanguageTypes(String value)
         {
@@ -2175,6 +2178,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
+                    zdyLanugh = value;
                 }
                 else
                 {
@@ -2194,6 +2198,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
+                    zdyStyle = value;
                 }
                 else
                 {
@@ -2210,6 +2215,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
+                    jihua = value;
                 }
                 else
                 {
@@ -2226,6 +2232,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
+                    cuisines = value;
                 }
                 else
                 {
@@ -2242,6 +2249,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
+                    xmtConteng = value;
                 }
                 else
                 {
@@ -2258,6 +2266,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
+                    poesy = value;
                 }
                 else
                 {
@@ -2277,6 +2286,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
+                    zhongcao = value;
                 }
                 else
                 {
