@@ -1160,7 +1160,8 @@ namespace talbeno.Views.Ai
                 }
                 // Only this template sends a keyed "conditionsMap" instead of the positional
                 // array. xmtConteng starts as "" and changes only when a 文案类型 radio is clicked or a
-                // saved piece is restored, so "content" may be sent empty. count.Text is not checked and may also be "".
+                // saved piece is restored, so "content" may be sent empty. count.Text is not checked
+                // and may also be "".
                 conditionslMap.Add("content", xmtConteng);
                 conditionslMap.Add("tone", zdyStyle);
                 conditionslMap.Add("language", zdyLanugh);
