@@ -169,15 +169,15 @@ namespace talbeno
                 vipView.payPaupoTrue.Visibility = Visibility.Visible;
 
 
-                vipView.coupoIcon.Visibility = Visibility.Visible;
+                vipView.couponIcon.Visibility = Visibility.Visible;
 
-                vipView.coupoPrice.Text = Tools.GetInt(APP.Coupon).ToString();
+                vipView.couponPrice.Text = Tools.GetInt(APP.Coupon).ToString();
 
             }
             else
             {
                 vipView.payPaupoFlase.Visibility = Visibility.Visible;
-                vipView.coupoIcon.Visibility = Visibility.Hidden;
+                vipView.couponIcon.Visibility = Visibility.Hidden;
                 vipView.payPaupoTrue.Visibility = Visibility.Hidden;
             }
             ShowStatus();
@@ -310,7 +310,7 @@ namespace talbeno
         {
             adornerLayer.Add(adornerVipView);
             vipView.LoadUserInfo();
-            vipView.closeVip = new UserComponent.VipView.CloseLVip(closeVip);
+            vipView.closeVip = new UserComponent.VipView.CloseVip(closeVip);
 
         }
 

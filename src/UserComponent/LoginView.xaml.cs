@@ -37,8 +37,8 @@ namespace talbeno.UserComponent
         private string scene_id = "";
         private DispatcherTimer timer;
         private DispatcherTimer timer_appLogin;
-        private DispatcherTimer timer_60;
-        private DispatcherTimer timer_60_appLogin;
+        private DispatcherTimer timer_expire;
+        private DispatcherTimer timer_expire_appLogin;
 
         MainWindow _mainWindow;
 
@@ -47,15 +47,12 @@ namespace talbeno.UserComponent
         {
             InitializeComponent();
 
-            string userid = UserInfo.GetSettingString("userid");
-
             this.Loaded += new RoutedEventHandler(Login_Loaded);
 
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(4000);
             timer.Tick += async (s, ee) =>
             {
-                Console.WriteLine(11111);
                 if (wxLoginQrcode == null)
                 {
                     return;
@@ -64,9 +61,7 @@ namespace talbeno.UserComponent
 
                 var openid = loginInfo["openid"].ToString();
                 var unionid = loginInfo["unionid"].ToString();
-                Console.WriteLine("aa" + openid);
-                Console.WriteLine("bb" + unionid);
-                if (loginInfo["openid"].ToString() != "")
+                if (openid != "")
                 {
 
                     Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -75,7 +70,7 @@ namespace talbeno.UserComponent
                         {
                             timer.Stop();
                         }
-                        thirdPartyLogin2(loginInfo["openid"].ToString(), loginInfo["unionid"].ToString());
+                        thirdPartyLogin(openid, unionid);
                     }));
                 }
             };
@@ -87,8 +82,6 @@ namespace talbeno.UserComponent
                 JObject param = new JObject();
                 param.Add("type", "searchUserInfo");
                 param.Add("scene_id", scene_id);
-
-                Console.WriteLine("param" + param.ToString());
 
                 JObject appLoginResult = await RequestApi.ScanLogin(param);
                 if (appLoginResult["status"].ToString() == "0")
@@ -106,9 +99,9 @@ namespace talbeno.UserComponent
             };
 
 
-            timer_60 = new DispatcherTimer();
-            timer_60.Interval = TimeSpan.FromMilliseconds(180000);
-            timer_60.Tick += async (s, ee) =>
+            timer_expire = new DispatcherTimer();
+            timer_expire.Interval = TimeSpan.FromMilliseconds(180000);
+            timer_expire.Tick += async (s, ee) =>
             {
                 loginUrl_expire.Visibility = Visibility.Visible;
                 url_wxLogin = "";
@@ -116,9 +109,9 @@ namespace talbeno.UserComponent
             };
 
 
-            timer_60_appLogin = new DispatcherTimer();
-            timer_60_appLogin.Interval = TimeSpan.FromMilliseconds(180000);
-            timer_60_appLogin.Tick += async (s, ee) =>
+            timer_expire_appLogin = new DispatcherTimer();
+            timer_expire_appLogin.Interval = TimeSpan.FromMilliseconds(180000);
+            timer_expire_appLogin.Tick += async (s, ee) =>
             {
                 loginUrl_expire_app.Visibility = Visibility.Visible;
                 Clear_appLoginQrcode();
@@ -144,7 +137,7 @@ namespace talbeno.UserComponent
                 var s = "https://mp.weixin.qq.com/cgi-bin/showqrcode?ticket=" + wxLoginQrcode["ticket"].ToString();
                 loginUrl.Source = new BitmapImage(new Uri(s));
                 url_wxLogin = s;
-                timer_60.Start();
+                timer_expire.Start();
                 loginUrl_expire.Visibility = Visibility.Hidden;
             }
             else
@@ -176,12 +169,11 @@ namespace talbeno.UserComponent
             {
                 loginUrl_expire_app.Visibility = Visibility.Hidden;
                 JObject scene_result = await RequestApi.ScanLogin(new JObject() { { "type", "sceneCreate" } });
-                string scene_id_ = scene_result["data"]["scene_id"].ToString();
-                scene_id = scene_id_;
-                var image = GetQRCodeImage(scene_id_);
+                scene_id = scene_result["data"]["scene_id"].ToString();
+                var image = GetQRCodeImage(scene_id);
                 loginUrl_app.Source = image;
                 url_appLogin = image;
-                timer_60_appLogin.Start();
+                timer_expire_appLogin.Start();
                 loginUrl_expire_app.Visibility = Visibility.Hidden;
             }
             else
@@ -232,7 +224,7 @@ namespace talbeno.UserComponent
 
 
         //第三方登录
-        private async void thirdPartyLogin2(String openid,String unionid)
+        private async void thirdPartyLogin(String openid,String unionid)
         {
             _mainWindow.ShowLoading("");
             JObject result = await RequestApi.thirdPartyLogin(new JObject() { { "authtype", "weixin" }, {"authname","微信用户" }, {"authpassword",openid }, {"authunionid",unionid } });
@@ -271,7 +263,6 @@ namespace talbeno.UserComponent
         }
 
 
-        int count = 0;
         //获取验证码
         private async void clickGetCode(object sender, MouseButtonEventArgs e)
         {
@@ -282,7 +273,7 @@ namespace talbeno.UserComponent
                 if (phoneNumber.Text.Trim().Length == 11)
                 {
                     String phone = phoneNumber.Text.Trim();
-                    Thread thrend = new Thread(async () =>
+                    Thread thread = new Thread(async () =>
                     {
                         try
                         {
@@ -294,11 +285,11 @@ namespace talbeno.UserComponent
                             Application.Current.Dispatcher.Invoke(() => MessageBox.Show("验证码发送失败，请稍后重试"));
                         }
                     });
-                    thrend.Start();
+                    thread.Start();
 
                     int time = 60;
                     var block = sender as TextBlock;
-                    string strA = block.Text.ToString();
+                    string originalText = block.Text;
                     block.IsEnabled = false;
                     for (int i = time - 1; i >= 0; i--) //循环的一个过程，从time-1开始，循环至0
                     {
@@ -314,7 +305,7 @@ namespace talbeno.UserComponent
                         await Task.Delay(TimeSpan.FromSeconds(1));  //等待1秒
                     }
                     block.IsEnabled = true;  //将按钮的状态恢复
-                    block.Text = strA;       //按钮中的显示恢复
+                    block.Text = originalText;       //按钮中的显示恢复
 
 
                 }
@@ -392,12 +383,12 @@ namespace talbeno.UserComponent
             if (result["status"].ToString().Equals("0"))
             {
                 UserInfo.UpdateSettingString("telephone", phoneNumber_);
-                JObject result_usrinfo = await Login.GetUserInfo();
-                if (result_usrinfo["status"].ToString().Equals("0"))
+                JObject result_userinfo = await Login.GetUserInfo();
+                if (result_userinfo["status"].ToString().Equals("0"))
                 {
-                    UserInfo.UpdateSettingString("userid", result_usrinfo["userid"].ToString());
-                    UserInfo.UpdateSettingString("vipendtime", result_usrinfo["vipendtime"].ToString());
-                    UserInfo.UpdateSettingString("vipStatus", result_usrinfo["vipStatus"].ToString());
+                    UserInfo.UpdateSettingString("userid", result_userinfo["userid"].ToString());
+                    UserInfo.UpdateSettingString("vipendtime", result_userinfo["vipendtime"].ToString());
+                    UserInfo.UpdateSettingString("vipStatus", result_userinfo["vipStatus"].ToString());
                     _mainWindow.changeLoginStatus();
                 }
                 _mainWindow.CloseLoading();
@@ -434,7 +425,7 @@ namespace talbeno.UserComponent
             loginUrl.Visibility = Visibility.Visible;
             loginUrl_expire.Visibility = Visibility.Hidden;
             timer.Start();
-            timer_60.Start();
+            timer_expire.Start();
         }
 
         //刷新二维码Url
@@ -452,9 +443,9 @@ namespace talbeno.UserComponent
             {
                 timer.Stop();
             }
-            if (timer_60 != null)
+            if (timer_expire != null)
             {
-                timer_60.Stop();
+                timer_expire.Stop();
             }
         }
         //暂停计时器
@@ -464,9 +455,9 @@ namespace talbeno.UserComponent
             {
                 timer_appLogin.Stop();
             }
-            if (timer_60_appLogin != null)
+            if (timer_expire_appLogin != null)
             {
-                timer_60_appLogin.Stop();
+                timer_expire_appLogin.Stop();
             }
         }
 

@@ -32,7 +32,7 @@ namespace talbeno.UserComponent
             DataContext = new OriginalSetViewModel();
         }
 
-        private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void Close_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             APP.OriSetArray.RemoveAll();
             TransData("");
@@ -44,7 +44,7 @@ namespace talbeno.UserComponent
             closeSet(u);
         }
 
-        private void CheckBox_Click(object sender, RoutedEventArgs e)
+        private void ReaderCheckBox_Click(object sender, RoutedEventArgs e)
         {
             CheckBox checkBox = sender as CheckBox;
             string checktext = checkBox.Content.ToString();
@@ -75,7 +75,7 @@ namespace talbeno.UserComponent
                 }
             }
         }
-        private void CheckBox_Click2(object sender, RoutedEventArgs e)
+        private void StyleCheckBox_Click(object sender, RoutedEventArgs e)
         {
             CheckBox checkBox = sender as CheckBox;
             string checktext = checkBox.Content.ToString();
@@ -107,7 +107,7 @@ namespace talbeno.UserComponent
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
             APP.OriSetArray.RemoveAll();
             TransData("");
@@ -120,14 +120,14 @@ namespace talbeno.UserComponent
             APP.ArticleString = model.Name;
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void ConfirmButton_Click(object sender, RoutedEventArgs e)
         {
             APP.OriSetArray.RemoveAll();
             APP.OriSetArray.Add(APP.ArticleString);
             if (reader.Count > 0)
             {
-                String personvalue = string.Join("、", reader);
-                APP.OriSetArray.Add(personvalue);
+                String readerValue = string.Join("、", reader);
+                APP.OriSetArray.Add(readerValue);
             }
             else
             {
@@ -136,8 +136,8 @@ namespace talbeno.UserComponent
             }
             if (style.Count > 0)
             {
-                String styletvalue = string.Join("、", style);
-                APP.OriSetArray.Add(styletvalue);
+                String styleValue = string.Join("、", style);
+                APP.OriSetArray.Add(styleValue);
             }
             else
             {

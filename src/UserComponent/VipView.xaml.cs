@@ -20,21 +20,21 @@ namespace talbeno.UserComponent
     /// </summary>
     public partial class VipView : UserControl
     {
-        public delegate void CloseLVip(string value1);
-        public CloseLVip closeVip;
+        public delegate void CloseVip(string value1);
+        public CloseVip closeVip;
         public VipInfoModel? info { get; set; }
         public VipViewModel? model { get; set; }
         public int selectVipIndex { get; set; }
         /// <summary>
         /// ClickPay treats only 1 as Alipay; any other value requests a WeChat code.
         /// </summary>
-        public int isWxPay { get; set; } //0是微信 1是支付宝
+        public int payMethod { get; set; } //0是微信 1是支付宝
         /// <summary>
         /// Coupon discount taken off the plan price; every ClickPay recomputes it and sets 0 when
         /// no coupon applies.
         /// </summary>
-        public int papuo { get; set; }
-        public int dseconds { get; set; } //倒计时秒数
+        public int couponDiscount { get; set; }
+        public int countdownSeconds { get; set; } //倒计时秒数
 
         public VipView()
         {
@@ -45,15 +45,15 @@ namespace talbeno.UserComponent
             // promotionPrice; VipInfoModels must not be empty.
             info = model.VipInfoModels[0];
             selectVipIndex = 0;
-            isWxPay = 0;
-            // Makes WeChat the default and requests the first code; the papuo reset below holds
-            // only until the next ClickPay.
+            payMethod = 0;
+            // Makes WeChat the default and requests the first code; the couponDiscount reset below
+            // holds only until the next ClickPay.
             ClickWxCharge(null, null);
-            papuo = 0;
+            couponDiscount = 0;
 
             OrderFinish();
             // The countdown starts from this value and drops by one each second.
-            dseconds = Tools.GetTimeStamp(); //倒计时
+            countdownSeconds = Tools.GetTimeStamp(); //倒计时
             Timer();
         }
 
@@ -163,13 +163,13 @@ namespace talbeno.UserComponent
         private void ClickWxCharge(object sender, MouseButtonEventArgs e)
         {
             this.dscText.Text = "请使用微信扫一扫支付";
-            this.isWxPay = 0;
+            this.payMethod = 0;
             // The icon pairs in both panels swap images to mark the chosen method.
-            this.wxImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative)); ;
-            this.zhiImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative)); ;
+            this.wxImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative));
+            this.zhiImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative));
 
-            this.wxImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative)); ;
-            this.zhiImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative)); ;
+            this.wxImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative));
+            this.zhiImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative));
 
             this.ClickPay();
         }
@@ -178,13 +178,13 @@ namespace talbeno.UserComponent
         private void ClickZhiCharge(object sender, MouseButtonEventArgs e)
         {
             this.dscText.Text = "请使用支付宝扫一扫支付";
-            this.isWxPay = 1;
+            this.payMethod = 1;
             // Same as ClickWxCharge with the images swapped.
-            this.wxImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative)); ;
-            this.zhiImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative)); ;
+            this.wxImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative));
+            this.zhiImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative));
 
-            this.wxImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative)); ;
-            this.zhiImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative)); ;
+            this.wxImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative));
+            this.zhiImage2.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative));
 
             this.ClickPay();
         }
@@ -202,20 +202,20 @@ namespace talbeno.UserComponent
                 // above 100.
                 if (Tools.GetInt(info.promotionPrice) > 100)
                 {
-                    coupoImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative)); ;
-                    papuo = Tools.GetInt(APP.Coupon);
+                    couponImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip4.png", UriKind.Relative));
+                    couponDiscount = Tools.GetInt(APP.Coupon);
                 }
                 else
                 {
-                    papuo = 0;
-                    coupoImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative)); ;
+                    couponDiscount = 0;
+                    couponImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative));
                 }
 
             }
             else
             {
-                papuo = 0;
-                coupoImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative)); ;
+                couponDiscount = 0;
+                couponImage.Source = new BitmapImage(new Uri(@"/Assets/images/vip5.png", UriKind.Relative));
             }
 
             // Runs on every request, even with no user logged in.
@@ -223,8 +223,8 @@ namespace talbeno.UserComponent
 
             JObject parameters = new JObject();
             // Example: price 198 with coupon 20 sends fee "178"; price 98 sends "98".
-            int papuoPrice = Tools.GetInt(info.promotionPrice) - papuo;
-            parameters.Add("fee", papuoPrice.ToString());
+            int fee = Tools.GetInt(info.promotionPrice) - couponDiscount;
+            parameters.Add("fee", fee.ToString());
             parameters.Add("originPrice", info.price);
             parameters.Add("neednotifyadd", 1);
             parameters.Add("type", info.productType);
@@ -236,7 +236,7 @@ namespace talbeno.UserComponent
                 return;
             }
 
-            if (this.isWxPay == 1)
+            if (this.payMethod == 1)
             {
                 parameters.Add("descinfo", "支付宝支付"); //描述
                 parameters.Add("subject", "支付宝支付"); //主题
@@ -327,10 +327,10 @@ namespace talbeno.UserComponent
 
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            dseconds--; // 减少一秒
+            countdownSeconds--; // 减少一秒
 
             // At zero the timer stops, so the count never goes below zero.
-            if (dseconds == 0)
+            if (countdownSeconds == 0)
             {
                 Console.WriteLine("倒计时结束！");
                 ((System.Timers.Timer)sender).Stop();
@@ -338,7 +338,7 @@ namespace talbeno.UserComponent
 
             Countdown.Dispatcher.Invoke(() =>
             {
-                var time = Tools.GetTime(dseconds);
+                var time = Tools.GetTime(countdownSeconds);
                 Countdown.Text = "将于" + time + "后过期";
             });
 
