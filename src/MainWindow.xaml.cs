@@ -199,7 +199,7 @@ namespace talbeno
             Menu1.IsChecked = true;
             LogoImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(APP.LogoImage, UriKind.Relative));
             APP.ShowType = "1";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = makeWorks };
         }
@@ -207,7 +207,7 @@ namespace talbeno
         private void checkedMenu2(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "0";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = aiQuiz };
         }
@@ -215,7 +215,7 @@ namespace talbeno
         private void checkedMenu3(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "2";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = original };
             original.ChooseOriginalModel(null);
@@ -224,7 +224,7 @@ namespace talbeno
         public void checkedMenu4(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "3";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = assistant };
         }
@@ -232,7 +232,7 @@ namespace talbeno
         private void checkedMenu5(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "4";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = keyword };
         }
@@ -240,7 +240,7 @@ namespace talbeno
         private void checkedMenu6(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "5";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = absrtact };
         }
@@ -266,7 +266,7 @@ namespace talbeno
         private void checkedMenu7(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "6";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = compare };
         }
@@ -274,7 +274,7 @@ namespace talbeno
         public void checkedMenu8(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "7";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Page_Change.Content = new Frame() { Content = conversion };
         }
@@ -282,7 +282,7 @@ namespace talbeno
         private void checkedMenu9(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "8";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Views.Extract extract = new Views.Extract();
             Page_Change.Content = new Frame() { Content = extract };
@@ -291,7 +291,7 @@ namespace talbeno
         private void checkedMenu10(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "9";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Views.Watermarkc extract = new Views.Watermarkc();
             Page_Change.Content = new Frame() { Content = extract };
@@ -300,7 +300,7 @@ namespace talbeno
         public void checkedMenu11(object sender, RoutedEventArgs e)
         {
             APP.ShowType = "10";
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             ShowStatus();
             Views.WorkList extract = new Views.WorkList();
             Page_Change.Content = new Frame() { Content = extract };
@@ -652,7 +652,7 @@ namespace talbeno
 
         private void ShowAppletPopup(object sender, MouseEventArgs e)
         {
-            SamllImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(APP.SamllImage, UriKind.Relative));
+            SmallImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(APP.SmallImage, UriKind.Relative));
             showAppletPopup.IsOpen = false;
             showAppletPopup.IsOpen = true;
         }
@@ -955,7 +955,7 @@ namespace talbeno
 
         private void SelectAiWriter(object sender, RoutedEventArgs e)
         {
-            APP.BreakeOutPut = "0";
+            APP.BreakOutput = "0";
             CreationContentModel smallClass = (sender as FrameworkElement).DataContext as CreationContentModel;
 
             CustomizeAiPage customize = new CustomizeAiPage();
@@ -1467,7 +1467,7 @@ namespace talbeno
             else if (model.type == 2)
             {
                 CreationModel creationModel = new CreationModel();
-                var docModel = creationModel.GetDocmentModel(model.promptId);
+                var docModel = creationModel.GetDocumentModel(model.promptId);
 
                 Document document = new Document(docModel);
 

@@ -33,7 +33,7 @@ namespace talbeno.Tests
         [Fact]
         public async Task QuizStreamsAndHistorySurvivesTheSetting()
         {
-            var (_, text) = await TestServer.Stream(() => RequestApi.ChatApi2(new JObject { { "content", "写一首诗" } }), "1012");
+            var (_, text) = await TestServer.Stream(() => RequestApi.BdStream(new JObject { { "content", "写一首诗" } }), "1012");
             Assert.Contains("写一首诗", text);
             Assert.EndsWith("|", text);
 
@@ -59,15 +59,15 @@ namespace talbeno.Tests
         public async Task RewriteStreamsAndStopsOnBreak()
         {
             var param = new JObject { { "content", "我们非常重要" }, { "intensity", "5" }, { "changeType", 1 } };
-            var (_, text) = await TestServer.Stream(() => RequestApi.PseudoAzure(param), "1020");
+            var (_, text) = await TestServer.Stream(() => RequestApi.PseudoBd(param), "1020");
             Assert.Equal("咱们十分关键|", text);
-            var (_, max) = await TestServer.Stream(() => RequestApi.PseudoMaxAzure(param), "1019");
+            var (_, max) = await TestServer.Stream(() => RequestApi.PseudoMaxBd(param), "1019");
             Assert.Equal("咱们十分关键|", max);
 
             int chunks = 0;
-            MyDelegate stop = message => { chunks++; APP.BreakeOutPut = "0"; };
+            MyDelegate stop = message => { chunks++; APP.BreakOutput = "0"; };
             Request.MyEvent += stop;
-            string returned = await RequestApi.PseudoAzure(new JObject { { "content", new string('字', 40) } });
+            string returned = await RequestApi.PseudoBd(new JObject { { "content", new string('字', 40) } });
             Request.MyEvent -= stop;
             Assert.Equal("", returned);
             Assert.Equal(1, chunks);

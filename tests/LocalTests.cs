@@ -43,7 +43,7 @@ namespace talbeno.Tests
             Assert.Equal("8", creation.GetCreationContentModel("98").type);
             Assert.Equal(40, creation.documentsModels.Select(d => d.promptId).Distinct().Count());
             DocumentsModel doc = creation.documentsModels.First(d => d.title == "述职报告");
-            Assert.Same(doc, creation.GetDocmentModel(doc.promptId));
+            Assert.Same(doc, creation.GetDocumentModel(doc.promptId));
             Assert.Null(creation.GetCreationContentModel("0"));
         }
 

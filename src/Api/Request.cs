@@ -49,9 +49,8 @@ namespace talbeno.Api
 
             string json = JsonConvert.SerializeObject(x);
             string machineId = UserInfo.GetSettingString("machineId");
-            string machineId1 = "";
-            machineId1 = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
-            string key = requestUrl.Split("c=")[1].Split("&")[0]+ machineId1;
+            string machineKey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
+            string key = requestUrl.Split("c=")[1].Split("&")[0]+ machineKey;
             var content = new StringContent(DesUtil.Encrypt(json, key), Encoding.UTF8, "text/html");
             JObject data = null;
             var response = await httpClient.PostAsync(requestUrl, content);
@@ -141,7 +140,7 @@ namespace talbeno.Api
         }
         public static async Task<JObject> requestSWyc(string requestUrl, string cmd, JObject param,string key)
         {
-            JObject o = Param.requestParam2(cmd, param);
+            JObject o = Param.requestParamWithToken(cmd, param);
             var httpClient = new HttpClient();
             string json = JsonConvert.SerializeObject(o);
            
@@ -197,9 +196,9 @@ namespace talbeno.Api
         public static HttpClient httpClient = new HttpClient();
         public static async Task<string> requestSWycLiu(string requestUrl, string cmd, JObject param, string key)
         {
-            APP.BreakeOutPut = "1";
+            APP.BreakOutput = "1";
 
-            JObject o = Param.requestParam2(cmd, param);
+            JObject o = Param.requestParamWithToken(cmd, param);
 
             var content = new StringContent(DesUtil.Encrypt(JsonConvert.SerializeObject(o), "sqx" + key + "w"), Encoding.UTF8, "application/json");
 
@@ -216,7 +215,7 @@ namespace talbeno.Api
             while ((line = await reader.ReadLineAsync()) != null)
             {
 
-                if (APP.BreakeOutPut == "0")
+                if (APP.BreakOutput == "0")
                 {
                     return "";
                 }

@@ -113,24 +113,24 @@ namespace talbeno.Api
         {
             return Request.requestSWyc(APP.ChatUrl + "c=1018" + "&v=4" + "&a=" + APP.AppId, "getDictInfo", param, "1018");
         }
-        public static Task<string> ChatApi2(JObject param)
+        public static Task<string> BdStream(JObject param)
         {
             return Request.requestSWycLiu(APP.ChatUrl + "c=1012" + "&v=4" + "&a=" + APP.AppId, "bdStream", param, "1012");
         }
 
-        public static Task<string> PseudoAzure(JObject param)
+        public static Task<string> PseudoBd(JObject param)
         {
             return Request.requestSWycLiu(APP.ChatUrl + "c=1020" + "&v=4" + "&a=" + APP.AppId, "pseudoBd", param, "1020");
         }
-        public static Task<string> PseudoMaxAzure(JObject param)
+        public static Task<string> PseudoMaxBd(JObject param)
         {
             return Request.requestSWycLiu(APP.ChatUrl + "c=1019" + "&v=4" + "&a=" + APP.AppId, "pseudoMaxBd", param, "1019");
         }
-        public static Task<JObject> PseudoAzure2(JObject param)
+        public static Task<JObject> PseudoAzure(JObject param)
         {
             return Request.requestSWyc(APP.ChatUrl + "c=1007" + "&v=4" + "&a=" + APP.AppId, "pseudoAzure", param, "1007");
         }
-        public static Task<JObject> PseudoMaxAzure2(JObject param)
+        public static Task<JObject> PseudoMaxAzure(JObject param)
         {
             return Request.requestSWyc(APP.ChatUrl + "c=1008" + "&v=4" + "&a=" + APP.AppId, "pseudoMaxAzure", param, "1008");
         }

@@ -35,7 +35,7 @@ namespace talbeno.Common
         /// <summary>
         /// "0" 中断流式输出
         /// </summary>
-        public static string BreakeOutPut = "0";
+        public static string BreakOutput = "0";
         /// <summary>
         /// 伪原创文章类型 TypeModel.Id，ArticleString 为其名称
         /// </summary>
@@ -44,7 +44,7 @@ namespace talbeno.Common
         public static JArray OriSetArray = new JArray();
 
         public static string LogoImage = "/Assets/images/logo.png";
-        public static string SamllImage = "/Assets/images/applet.png";
+        public static string SmallImage = "/Assets/images/applet.png";
         public static string WebAIWrite = "https://www.talbeno.example/";
         public static string WXAppId = "YOUR_WX_APP_ID";
         public static string WXAppKey = "YOUR_WX_APP_KEY";

@@ -19,7 +19,7 @@ namespace talbeno.Common
             };
         }
 
-        public static JObject requestParam2(string cmd, JObject param)
+        public static JObject requestParamWithToken(string cmd, JObject param)
         {
             JObject o = requestParam(cmd, param);
             o.Add("token", APP.PaintingToken);

@@ -68,7 +68,7 @@ namespace talbeno.Models
             return templateDatas.FirstOrDefault(item => item.promptId == promptId);
         }
 
-        public DocumentsModel GetDocmentModel(string promptId)
+        public DocumentsModel GetDocumentModel(string promptId)
         {
             return documentsModels.FirstOrDefault(item => item.promptId == promptId);
         }

@@ -53,7 +53,7 @@ namespace talbeno.UserComponent
 
             OrderFinish();
             // The countdown starts from this value and drops by one each second.
-            countdownSeconds = Tools.GetTimeStamp(); //倒计时
+            countdownSeconds = Tools.GetSecondsToEndOfDay(); //倒计时
             Timer();
         }
 

@@ -17,14 +17,14 @@ namespace talbeno.Utils
             using var qrCode = new QRCoder.QRCode(qrCodeData);
             using var qrCodeImage = qrCode.GetGraphic(100);
             var hBitmap = qrCodeImage.GetHbitmap();
-            var ss = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+            var bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
                                     hBitmap,
                                     IntPtr.Zero,
                                     System.Windows.Int32Rect.Empty,
                                     BitmapSizeOptions.FromEmptyOptions());
             DeleteObject(hBitmap);
 
-            return ss;
+            return bitmapSource;
         }
     }
 }

@@ -42,8 +42,8 @@ namespace talbeno.Utils
         private static async void getUserName(String openid, String access_token)
         {
             HttpClient client = new HttpClient();
-            String url_openid = "https://api.weixin.qq.com/sns/userinfo?access_token=" + access_token + "&openid=" + openid + "";
-            HttpResponseMessage response = await client.GetAsync(url_openid);
+            String url_userinfo = "https://api.weixin.qq.com/sns/userinfo?access_token=" + access_token + "&openid=" + openid;
+            HttpResponseMessage response = await client.GetAsync(url_userinfo);
             var resultjson = response.Content.ReadAsStringAsync().Result;
 
             ThirdLogin(resultjson);
@@ -52,16 +52,16 @@ namespace talbeno.Utils
         public static async void ThirdLogin(String result)
         {
 
-            JObject degJson = JObject.Parse(result);
-            UserInfo.UpdateSettingString("userName", degJson["nickname"].ToString());
-            UserInfo.UpdateSettingString("userImage", degJson["headimgurl"].ToString());
+            JObject userJson = JObject.Parse(result);
+            UserInfo.UpdateSettingString("userName", userJson["nickname"].ToString());
+            UserInfo.UpdateSettingString("userImage", userJson["headimgurl"].ToString());
             var json = new JObject()
                 {
-                    {"name",degJson["nickname"].ToString()},{"photo",degJson["headimgurl"].ToString()},
-                    { "sex" ,degJson["sex"].ToString()},{ "authtype" ,"weixin"},{ "city" ,degJson["city"].ToString()},
-                    { "province" ,degJson["province"].ToString()},{ "authunionid" ,degJson["unionid"].ToString()},
-                    { "area" ,degJson["country"].ToString()}, {"authpassword",degJson["unionid"].ToString()},
-                    {"authname",degJson["nickname"].ToString()}
+                    {"name",userJson["nickname"].ToString()},{"photo",userJson["headimgurl"].ToString()},
+                    { "sex" ,userJson["sex"].ToString()},{ "authtype" ,"weixin"},{ "city" ,userJson["city"].ToString()},
+                    { "province" ,userJson["province"].ToString()},{ "authunionid" ,userJson["unionid"].ToString()},
+                    { "area" ,userJson["country"].ToString()}, {"authpassword",userJson["unionid"].ToString()},
+                    {"authname",userJson["nickname"].ToString()}
                 };
             JObject info = await RequestApi.thirdPartyLogin(json);
             if (info["status"].ToString() != "0")

@@ -13,11 +13,10 @@ namespace talbeno.Utils
         /// <returns></returns>
         public static string ReadFileContentDoc(string filePath)
         {
-            string path =filePath;
             string text = "";
-            if (System.IO.File.Exists(path))
+            if (System.IO.File.Exists(filePath))
             {
-                FileStream fs = new FileStream(path, FileMode.Open);
+                FileStream fs = new FileStream(filePath, FileMode.Open);
               
                 try
                 {

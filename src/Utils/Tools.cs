@@ -41,17 +41,16 @@ namespace talbeno.Utils
         public static string TextCheck(string text)
         {
             var apikey = "YOUR_BAIDU_API_KEY";
-            var secrekey =  "YOUR_BAIDU_SECRET_KEY";
+            var secretKey =  "YOUR_BAIDU_SECRET_KEY";
             if (UserInfo.GetSettingString("DifferentMarket") == "0")
             {
                 apikey = "YOUR_BAIDU_API_KEY_2";
-                secrekey =  "YOUR_BAIDU_SECRET_KEY_2";
+                secretKey =  "YOUR_BAIDU_SECRET_KEY_2";
             }
-            var content_client = new TextCensor(apikey, secrekey);
+            var content_client = new TextCensor(apikey, secretKey);
             content_client.Timeout = 60000;
             dynamic result_content = content_client.TextCensorUserDefined(text);
-            var ttt = result_content["conclusionType"].ToString();
-            return ttt;
+            return result_content["conclusionType"].ToString();
         }
 
         /// <summary>
@@ -94,7 +93,7 @@ namespace talbeno.Utils
         /// <returns></returns>
         public static string GetTime(int duration)
         {
-            var time = new TimeSpan(0, 0, Convert.ToInt32(duration));
+            var time = new TimeSpan(0, 0, duration);
             var durationTime = "";
             if (time.Hours > 0)
             {
@@ -126,11 +125,9 @@ namespace talbeno.Utils
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 Growl.Info("图片上传中", "");
-                var files = openFileDialog.FileName;
-
-                var name = files.Substring(files.LastIndexOf("\\") + 1).Split(".")[0];
+                var fileName = openFileDialog.FileName;
                 var now = DateTime.Now;
-                var url = AliyunOssUtil.upload("web2/winImage/"+ now.Year.ToString()+"/"+ now.Month.ToString()+"/"+ now.Day.ToString()+"/" + APP.UserId + System.DateTimeOffset.Now.ToUnixTimeSeconds() + System.IO.Path.GetExtension(files), files);
+                var url = AliyunOssUtil.upload("web2/winImage/"+ now.Year.ToString()+"/"+ now.Month.ToString()+"/"+ now.Day.ToString()+"/" + APP.UserId + System.DateTimeOffset.Now.ToUnixTimeSeconds() + System.IO.Path.GetExtension(fileName), fileName);
                 Growl.Success("图片上传成功", "");
                 return url.ToString();
             }
@@ -161,7 +158,7 @@ namespace talbeno.Utils
         /// <param name="isMillisecond"></param>
         /// <returns></returns>
         /// 
-        public static int GetTimeStamp(bool isMillisecond = false)
+        public static int GetSecondsToEndOfDay(bool isMillisecond = false)
         {
             var d1 = DateTime.Now;
             DateTime d2 = new DateTime(d1.Year, d1.Month, d1.Day, 23, 59,59);

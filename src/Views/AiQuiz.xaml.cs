@@ -154,7 +154,7 @@ namespace talbeno.Views
             isResult = false; isWriting = true; currentIndex = 0;
             try
             {
-                await RequestApi.ChatApi2(payload);
+                await RequestApi.BdStream(payload);
             }
             catch (Exception)
             {

@@ -164,7 +164,7 @@ namespace talbeno.Views
             result = "";
             if (type == "0")
             {
-                await RequestApi.PseudoAzure(jObject);
+                await RequestApi.PseudoBd(jObject);
                 // The tier label and isSenior change only after the request returns; ClickSave
                 // reads isSenior to name the saved record.
                 Jibie.Text = "L2智能";
@@ -172,7 +172,7 @@ namespace talbeno.Views
             }
             else
             {
-                await RequestApi.PseudoMaxAzure(jObject);
+                await RequestApi.PseudoMaxBd(jObject);
                 Jibie.Text = "L3智能";
                 isSenior = true;
             }
