@@ -28,7 +28,6 @@ namespace talbeno
         private Models.OverlayAdorner adornerVipView;
         private Models.OverlayAdorner adornerOrgSetView;
         private Models.OverlayAdorner adornerLoginView;
-        private Models.OverlayAdorner adornerEquityView;
         private UserComponent.VipView vipView = new UserComponent.VipView();
         private UserComponent.OrgSetView orgView = new UserComponent.OrgSetView();
         private UserComponent.LoginView loginView = new UserComponent.LoginView();
@@ -37,7 +36,7 @@ namespace talbeno
         private Views.AiWrite aiWrite;
         private Views.Original original;
         private Views.Keyword keyword;
-        private Views.Absrtact absrtact;
+        private Views.Painting painting;
         private Views.Conversion conversion;
         private Views.Compare compare;
         private Views.Assistant assistant;
@@ -66,7 +65,7 @@ namespace talbeno
             aiWrite = new Views.AiWrite();
             original = new Views.Original();
             keyword = new Views.Keyword();
-            absrtact = new Views.Absrtact();
+            painting = new Views.Painting();
             conversion = new Views.Conversion();
             compare = new Views.Compare();
             assistant = new Views.Assistant();
@@ -164,9 +163,9 @@ namespace talbeno
 
             if (APP.Coupon != "" && UserInfo.GetSettingString("vipstatus") != "1")
             {
-                vipView.payPaupoFlase.Visibility = Visibility.Hidden;
+                vipView.payNoCoupon.Visibility = Visibility.Hidden;
 
-                vipView.payPaupoTrue.Visibility = Visibility.Visible;
+                vipView.payWithCoupon.Visibility = Visibility.Visible;
 
 
                 vipView.couponIcon.Visibility = Visibility.Visible;
@@ -176,16 +175,16 @@ namespace talbeno
             }
             else
             {
-                vipView.payPaupoFlase.Visibility = Visibility.Visible;
+                vipView.payNoCoupon.Visibility = Visibility.Visible;
                 vipView.couponIcon.Visibility = Visibility.Hidden;
-                vipView.payPaupoTrue.Visibility = Visibility.Hidden;
+                vipView.payWithCoupon.Visibility = Visibility.Hidden;
             }
             ShowStatus();
         }
 
         public void GetTimeAfter()
         {
-            absrtact.GetTimeAfter();
+            painting.GetTimeAfter();
         }
 
 
@@ -242,7 +241,7 @@ namespace talbeno
             APP.ShowType = "5";
             APP.BreakOutput = "0";
             ShowStatus();
-            Page_Change.Content = new Frame() { Content = absrtact };
+            Page_Change.Content = new Frame() { Content = painting };
         }
 
         public void GoCreationPage(AssistantModel model)
@@ -293,8 +292,8 @@ namespace talbeno
             APP.ShowType = "9";
             APP.BreakOutput = "0";
             ShowStatus();
-            Views.Watermarkc extract = new Views.Watermarkc();
-            Page_Change.Content = new Frame() { Content = extract };
+            Views.Watermark watermark = new Views.Watermark();
+            Page_Change.Content = new Frame() { Content = watermark };
         }
 
         public void checkedMenu11(object sender, RoutedEventArgs e)
@@ -302,8 +301,8 @@ namespace talbeno
             APP.ShowType = "10";
             APP.BreakOutput = "0";
             ShowStatus();
-            Views.WorkList extract = new Views.WorkList();
-            Page_Change.Content = new Frame() { Content = extract };
+            Views.WorkList workList = new Views.WorkList();
+            Page_Change.Content = new Frame() { Content = workList };
         }
 
         public void ClickVip(object sender, MouseButtonEventArgs e)
@@ -344,7 +343,7 @@ namespace talbeno
         {
             if (UserInfo.GetSettingString("userid").Length > 0)
             {
-                showChooseUserInfoPopop.IsOpen = true;
+                showChooseUserInfoPopup.IsOpen = true;
             }
             else
             {
@@ -401,25 +400,25 @@ namespace talbeno
             userInfoMenu_4.Tag = "/Assets/Images/myicon4.png";
         }
 
-        private void ShowUserInfo1(object sender, RoutedEventArgs e)
+        private void ShowUserCenter(object sender, RoutedEventArgs e)
         {
-            showChooseUserInfoPopop.IsOpen = false;
+            showChooseUserInfoPopup.IsOpen = false;
             ShowUserInfo(null, null);
             userInfo.initUserInfo();
             userInfo.RadioButton1_Checked(null, null);
         }
 
-        private void ShowUserInfo2(object sender, RoutedEventArgs e)
+        private void ShowVipCenter(object sender, RoutedEventArgs e)
         {
-            showChooseUserInfoPopop.IsOpen = false;
+            showChooseUserInfoPopup.IsOpen = false;
             ShowUserInfo(null, null);
             userInfo.initUserInfo();
             userInfo.RadioButton2_Checked(null, null);
         }
 
-        private void ShowUserInfo3(object sender, RoutedEventArgs e)
+        private void ShowBills(object sender, RoutedEventArgs e)
         {
-            showChooseUserInfoPopop.IsOpen = false;
+            showChooseUserInfoPopup.IsOpen = false;
             ShowUserInfo(null, null);
             userInfo.initUserInfo();
             userInfo.RadioButton4_Checked(null, null);
@@ -449,7 +448,7 @@ namespace talbeno
             UserInfo.UpdateSettingString("userImage", "");
             UserInfo.UpdateSettingString("telephone", "");
             UserInfo.UpdateSettingString("sid", "");
-            showChooseUserInfoPopop.IsOpen = false;
+            showChooseUserInfoPopup.IsOpen = false;
             userImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../Assets/images/avatar.png", UriKind.Relative));
             userName.Text = "登录/注册";
             showCover.Visibility = Visibility.Hidden;
@@ -473,7 +472,7 @@ namespace talbeno
         {
             showUpgradePopup.Visibility = Visibility.Hidden;
             showMandatoryUpdatePopup.Visibility = Visibility.Hidden;
-            showDownloadPropress.Visibility = Visibility.Visible;
+            showDownloadProgress.Visibility = Visibility.Visible;
             WebClient wc = new WebClient();
 
             string url = string.Empty;
@@ -578,7 +577,7 @@ namespace talbeno
 
         void wc_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
-            showDownloadPropress.Visibility = Visibility.Hidden;
+            showDownloadProgress.Visibility = Visibility.Hidden;
             if (e.Error != null || e.Cancelled)
             {
                 MessageBox.Show("下载失败，请稍后重试");
@@ -588,7 +587,7 @@ namespace talbeno
             showDownloadComplete.Visibility = Visibility.Visible;
         }
 
-        private void CloseshowUpgradePopup(object sender, MouseButtonEventArgs e)
+        private void CloseShowUpgradePopup(object sender, MouseButtonEventArgs e)
         {
             showSetPopup.IsOpen = false;
             showUpgradePopup.Visibility = Visibility.Hidden;
@@ -627,21 +626,21 @@ namespace talbeno
                     ziFilename = System.IO.Path.Combine(path, "aiwriteOthers_update.new");
                 }
 
-                string aiWriteePath = System.IO.Path.Combine(path, APP.AppName + ".exe");
-                string aiWriteeOldPath = System.IO.Path.Combine(path, APP.AppName + ".old");
+                string aiWritePath = System.IO.Path.Combine(path, APP.AppName + ".exe");
+                string aiWriteOldPath = System.IO.Path.Combine(path, APP.AppName + ".old");
                 //关闭当前应用程序
                 this.Close();
-                System.IO.File.Move(aiWriteePath, aiWriteeOldPath, true);
+                System.IO.File.Move(aiWritePath, aiWriteOldPath, true);
                 try
                 {
-                    System.IO.File.Move(ziFilename, aiWriteePath);
+                    System.IO.File.Move(ziFilename, aiWritePath);
                 }
                 catch
                 {
-                    System.IO.File.Move(aiWriteeOldPath, aiWriteePath);
+                    System.IO.File.Move(aiWriteOldPath, aiWritePath);
                     throw;
                 }
-                System.Diagnostics.Process.Start(aiWriteePath);
+                System.Diagnostics.Process.Start(aiWritePath);
             }
             catch (Exception ex)
             {
@@ -1409,13 +1408,13 @@ namespace talbeno
             reportPopup.Visibility = Visibility.Hidden;
         }
 
-        private void ChooseImprotCopywritingOfImage(object sender, MouseButtonEventArgs e)
+        private void ChooseImportCopywritingOfImage(object sender, MouseButtonEventArgs e)
         {
             string savePath = Tools.UploadImage();
             if (!string.IsNullOrEmpty(savePath))
             {
-                improtCopywritingOfImage_result.Visibility = Visibility.Hidden;
-                improtCopywritingOfImage_result2.Visibility = Visibility.Visible;
+                importCopywritingOfImage_result.Visibility = Visibility.Hidden;
+                importCopywritingOfImage_result2.Visibility = Visibility.Visible;
 
                 imageUrl = savePath;
                 ImageUpload.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(imageUrl));

@@ -51,10 +51,10 @@ namespace talbeno.Views
         {
             // Chat history is kept as JSON in the "aiDialoageRecord" setting. Loading it replaces
             // the collection instance, so ItemsSource has to be set again.
-            string jsontText = Utils.UserInfo.GetSettingString("aiDialoageRecord");
-            if (jsontText != "" && jsontText != null)
+            string jsonText = Utils.UserInfo.GetSettingString("aiDialoageRecord");
+            if (jsonText != "" && jsonText != null)
             {
-                Messages = JsonConvert.DeserializeObject<ObservableCollection<ChatMessage>>(jsontText);
+                Messages = JsonConvert.DeserializeObject<ObservableCollection<ChatMessage>>(jsonText);
                 textList.ItemsSource = Messages;
                 // The oversized offset scrolls to the bottom.
                 scrollViewer.ScrollToVerticalOffset(1000000);
@@ -68,15 +68,15 @@ namespace talbeno.Views
 
         private void DockPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            Qusetion(question1.Text);
+            Question(question1.Text);
         }
         private void DockPanel_MouseLeftButtonDown2(object sender, MouseButtonEventArgs e)
         {
-            Qusetion(question2.Text);
+            Question(question2.Text);
         }
         private void DockPanel_MouseLeftButtonDown3(object sender, MouseButtonEventArgs e)
         {
-            Qusetion(question3.Text);
+            Question(question3.Text);
         }
         private void ClickSend(object sender, MouseButtonEventArgs e)
         {
@@ -85,7 +85,7 @@ namespace talbeno.Views
                 HandyControl.Controls.Growl.Info("请输入文本");
                 return;
             }
-            Qusetion(questionText.Text);
+            Question(questionText.Text);
         }
         private void MyTextBox_KeyDown(object sender, KeyEventArgs e)
         {
@@ -96,14 +96,14 @@ namespace talbeno.Views
                     HandyControl.Controls.Growl.Info("请输入文本");
                     return;
                 }
-                Qusetion(questionText.Text);
+                Question(questionText.Text);
             }
         }
 
         /// <summary>
         /// Non-members may still ask while Coins is not "0"; members skip that check.
         /// </summary>
-        private void Qusetion(string text)
+        private void Question(string text)
         {
             if (talbeno.Utils.UserInfo.GetSettingString("userid").Trim().Length == 0)
             {
@@ -188,12 +188,12 @@ namespace talbeno.Views
             // Only the first chunk starts the timer; later chunks just extend result.
             if (!isResult)
             {
-                StartAnmiton();
+                StartAnimation();
                 isResult = true;
 
             }
         }
-        private void StartAnmiton()
+        private void StartAnimation()
         {
             timer = new DispatcherTimer();
             //定时器间隔，数字越小，效果越明显，越卡

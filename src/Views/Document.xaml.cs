@@ -41,7 +41,7 @@ namespace talbeno.Views
         CustomizeAiPageViewModel viewModel;
         /// <summary>
         /// All chunks of the current generation, end marker included. It is emptied only in
-        /// StratMake.
+        /// StartMake.
         /// </summary>
         private string result = "";
         /// <summary>
@@ -91,7 +91,7 @@ namespace talbeno.Views
         /// </summary>
         public void ChooseMenuList()
         {
-            string[] tys = null;
+            string[] storedConditions = null;
             if (this.writingModel == null)
             {
                 this.writingModel = new WritingModel();
@@ -109,23 +109,23 @@ namespace talbeno.Views
                 if (writingModel.conditions.Length > 0)
                 {
                     // Split keeps empty parts: "a||c" gives {"a", "", "c"}, so an empty optional
-                    // box keeps its index. StratMake writes exactly one part per box of the
+                    // box keeps its index. StartMake writes exactly one part per box of the
                     // title's panel.
-                    tys = writingModel.conditions.Split("|");
+                    storedConditions = writingModel.conditions.Split("|");
 
                 }
             }
-            // Titles must match StratMake's strings character for character. A title with no
+            // Titles must match StartMake's strings character for character. A title with no
             // branch here leaves every panel collapsed.
             if (this.pageModel.title == "公文写作")
             {
                 this.零.Visibility = Visibility.Visible;
-                // tys is filled only in the reopened branch. These guards index it only when
-                // conditions is non-empty, which relies on a WritingModel created above starting
-                // with null or empty conditions.
+                // storedConditions is filled only in the reopened branch. These guards index it only
+                // when conditions is non-empty, which relies on a WritingModel created above
+                // starting with null or empty conditions.
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text0.Text = tys[0];
+                    this.text0.Text = storedConditions[0];
 
                 }
                 return;
@@ -135,7 +135,7 @@ namespace talbeno.Views
                 this.一.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text1.Text = tys[0];
+                    this.text1.Text = storedConditions[0];
                 }
                 return;
             }
@@ -144,8 +144,8 @@ namespace talbeno.Views
                 this.二.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text2_1.Text = tys[0];
-                    this.text2_2.Text = tys[1];
+                    this.text2_1.Text = storedConditions[0];
+                    this.text2_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -154,8 +154,8 @@ namespace talbeno.Views
                 this.三.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text3_1.Text = tys[0];
-                    this.text3_2.Text = tys[1];
+                    this.text3_1.Text = storedConditions[0];
+                    this.text3_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -166,8 +166,8 @@ namespace talbeno.Views
                 {
                     // The first part is the formula type, which is put back onto the radio list
                     // through initGongshi. gs itself is changed only by Gongshi_click.
-                    initGongshi(tys[0]);
-                    this.text4_1.Text = tys[1];
+                    initGongshi(storedConditions[0]);
+                    this.text4_1.Text = storedConditions[1];
                 }
                 return;
             }
@@ -176,8 +176,8 @@ namespace talbeno.Views
                 this.五.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text5_1.Text = tys[0];
-                    this.text5_2.Text = tys[1];
+                    this.text5_1.Text = storedConditions[0];
+                    this.text5_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -186,8 +186,8 @@ namespace talbeno.Views
                 this.六.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text6_1.Text = tys[0];
-                    this.text6_2.Text = tys[1];
+                    this.text6_1.Text = storedConditions[0];
+                    this.text6_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -196,7 +196,7 @@ namespace talbeno.Views
                 this.七.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text7_1.Text = tys[0];
+                    this.text7_1.Text = storedConditions[0];
 
                 }
                 return;
@@ -206,11 +206,11 @@ namespace talbeno.Views
                 this.八.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text8_1.Text = tys[0];
-                    this.text8_2.Text = tys[1];
+                    this.text8_1.Text = storedConditions[0];
+                    this.text8_2.Text = storedConditions[1];
                     // The third part is the optional numeric box, and it is restored even when it
                     // was saved empty.
-                    this.text8_3.Text = tys[2];
+                    this.text8_3.Text = storedConditions[2];
                 }
                 return;
             }
@@ -219,8 +219,8 @@ namespace talbeno.Views
                 this.九.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text9_1.Text = tys[0];
-                    this.text9_2.Text = tys[1];
+                    this.text9_1.Text = storedConditions[0];
+                    this.text9_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -229,7 +229,7 @@ namespace talbeno.Views
                 this.十.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text10_1.Text = tys[0];
+                    this.text10_1.Text = storedConditions[0];
 
                 }
                 return;
@@ -239,7 +239,7 @@ namespace talbeno.Views
                 this.十一.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text11_1.Text = tys[0];
+                    this.text11_1.Text = storedConditions[0];
 
                 }
                 return;
@@ -249,9 +249,9 @@ namespace talbeno.Views
                 this.十二.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text12_1.Text = tys[0];
-                    this.text12_2.Text = tys[1];
-                    this.text12_3.Text = tys[2];
+                    this.text12_1.Text = storedConditions[0];
+                    this.text12_2.Text = storedConditions[1];
+                    this.text12_3.Text = storedConditions[2];
                 }
                 return;
             }
@@ -260,12 +260,12 @@ namespace talbeno.Views
                 this.十三.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text13_1.Text = tys[0];
-                    this.text13_2.Text = tys[1];
-                    this.text13_3.Text = tys[2];
-                    // Four parts are expected here, matching the four boxes StratMake joins for
+                    this.text13_1.Text = storedConditions[0];
+                    this.text13_2.Text = storedConditions[1];
+                    this.text13_3.Text = storedConditions[2];
+                    // Four parts are expected here, matching the four boxes StartMake joins for
                     // this title.
-                    this.text13_4.Text = tys[3];
+                    this.text13_4.Text = storedConditions[3];
                 }
                 return;
             }
@@ -274,9 +274,9 @@ namespace talbeno.Views
                 this.十四.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text14_1.Text = tys[0];
-                    this.text14_2.Text = tys[1];
-                    this.text14_3.Text = tys[2];
+                    this.text14_1.Text = storedConditions[0];
+                    this.text14_2.Text = storedConditions[1];
+                    this.text14_3.Text = storedConditions[2];
                 }
                 return;
             }
@@ -285,8 +285,8 @@ namespace talbeno.Views
                 this.十五.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text15_1.Text = tys[0];
-                    this.text15_2.Text = tys[1];
+                    this.text15_1.Text = storedConditions[0];
+                    this.text15_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -295,9 +295,9 @@ namespace talbeno.Views
                 this.十六.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text16_1.Text = tys[0];
-                    this.text16_2.Text = tys[1];
-                    this.text16_3.Text = tys[2];
+                    this.text16_1.Text = storedConditions[0];
+                    this.text16_2.Text = storedConditions[1];
+                    this.text16_3.Text = storedConditions[2];
                 }
                 return;
             }
@@ -306,8 +306,8 @@ namespace talbeno.Views
                 this.十七.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text17_1.Text = tys[0];
-                    this.text17_2.Text = tys[1];
+                    this.text17_1.Text = storedConditions[0];
+                    this.text17_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -316,8 +316,8 @@ namespace talbeno.Views
                 this.十八.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text18_1.Text = tys[0];
-                    this.text18_2.Text = tys[1];
+                    this.text18_1.Text = storedConditions[0];
+                    this.text18_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -326,8 +326,8 @@ namespace talbeno.Views
                 this.十九.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text19_1.Text = tys[0];
-                    this.text19_2.Text = tys[1];
+                    this.text19_1.Text = storedConditions[0];
+                    this.text19_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -336,7 +336,7 @@ namespace talbeno.Views
                 this.二十.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text20_1.Text = tys[0];
+                    this.text20_1.Text = storedConditions[0];
                 }
                 return;
             }
@@ -345,8 +345,8 @@ namespace talbeno.Views
                 this.二十一.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text21_1.Text = tys[0];
-                    this.text21_2.Text = tys[1];
+                    this.text21_1.Text = storedConditions[0];
+                    this.text21_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -355,12 +355,12 @@ namespace talbeno.Views
                 this.二十二.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text22_1.Text = tys[0];
-                    this.text22_2.Text = tys[1];
-                    this.text22_3.Text = tys[2];
+                    this.text22_1.Text = storedConditions[0];
+                    this.text22_2.Text = storedConditions[1];
+                    this.text22_3.Text = storedConditions[2];
                     // All four mail parts were required at save time, so each index holds the text
                     // that was in its box.
-                    this.text22_4.Text = tys[3];
+                    this.text22_4.Text = storedConditions[3];
                 }
                 return;
             }
@@ -369,8 +369,8 @@ namespace talbeno.Views
                 this.二十三.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text23_1.Text = tys[0];
-                    this.text23_2.Text = tys[1];
+                    this.text23_1.Text = storedConditions[0];
+                    this.text23_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -379,8 +379,8 @@ namespace talbeno.Views
                 this.二十四.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text24_1.Text = tys[0];
-                    this.text24_2.Text = tys[1];
+                    this.text24_1.Text = storedConditions[0];
+                    this.text24_2.Text = storedConditions[1];
 
                 }
                 return;
@@ -390,8 +390,8 @@ namespace talbeno.Views
                 this.二十五.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text25_1.Text = tys[0];
-                    this.text25_2.Text = tys[1];
+                    this.text25_1.Text = storedConditions[0];
+                    this.text25_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -400,9 +400,9 @@ namespace talbeno.Views
                 this.二十六.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text26_1.Text = tys[0];
-                    this.text26_2.Text = tys[1];
-                    this.text26_3.Text = tys[2];
+                    this.text26_1.Text = storedConditions[0];
+                    this.text26_2.Text = storedConditions[1];
+                    this.text26_3.Text = storedConditions[2];
                 }
                 return;
             }
@@ -411,7 +411,7 @@ namespace talbeno.Views
                 this.二十七.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text27_1.Text = tys[0];
+                    this.text27_1.Text = storedConditions[0];
                 }
                 return;
             }
@@ -420,7 +420,7 @@ namespace talbeno.Views
                 this.二十八.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text28_1.Text = tys[0];
+                    this.text28_1.Text = storedConditions[0];
                 }
                 return;
             }
@@ -429,8 +429,8 @@ namespace talbeno.Views
                 this.二十九.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text29_1.Text = tys[0];
-                    this.text29_2.Text = tys[1];
+                    this.text29_1.Text = storedConditions[0];
+                    this.text29_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -439,8 +439,8 @@ namespace talbeno.Views
                 this.三十.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text30_1.Text = tys[0];
-                    this.text30_2.Text = tys[1];
+                    this.text30_1.Text = storedConditions[0];
+                    this.text30_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -449,12 +449,12 @@ namespace talbeno.Views
                 this.三十一.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text31_1.Text = tys[0];
-                    this.text31_2.Text = tys[1];
-                    this.text31_3.Text = tys[2];
-                    // The fourth part may be empty but still exists, because StratMake always
+                    this.text31_1.Text = storedConditions[0];
+                    this.text31_2.Text = storedConditions[1];
+                    this.text31_3.Text = storedConditions[2];
+                    // The fourth part may be empty but still exists, because StartMake always
                     // joins four parts for this title.
-                    this.text31_4.Text = tys[3];
+                    this.text31_4.Text = storedConditions[3];
                 }
                 return;
             }
@@ -463,8 +463,8 @@ namespace talbeno.Views
                 this.三十二.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text32_1.Text = tys[0];
-                    this.text32_2.Text = tys[1];
+                    this.text32_1.Text = storedConditions[0];
+                    this.text32_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -473,10 +473,10 @@ namespace talbeno.Views
                 this.三十三.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text33_1.Text = tys[0];
-                    this.text33_2.Text = tys[1];
-                    this.text33_3.Text = tys[2];
-                    this.text33_4.Text = tys[3];
+                    this.text33_1.Text = storedConditions[0];
+                    this.text33_2.Text = storedConditions[1];
+                    this.text33_3.Text = storedConditions[2];
+                    this.text33_4.Text = storedConditions[3];
                 }
                 return;
             }
@@ -485,8 +485,8 @@ namespace talbeno.Views
                 this.三十四.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text34_1.Text = tys[0];
-                    this.text34_2.Text = tys[1];
+                    this.text34_1.Text = storedConditions[0];
+                    this.text34_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -495,9 +495,9 @@ namespace talbeno.Views
                 this.三十五.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text35_1.Text = tys[0];
-                    this.text35_2.Text = tys[1];
-                    this.text35_3.Text = tys[2];
+                    this.text35_1.Text = storedConditions[0];
+                    this.text35_2.Text = storedConditions[1];
+                    this.text35_3.Text = storedConditions[2];
                 }
                 return;
             }
@@ -506,8 +506,8 @@ namespace talbeno.Views
                 this.三十六.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text36_1.Text = tys[0];
-                    this.text36_2.Text = tys[1];
+                    this.text36_1.Text = storedConditions[0];
+                    this.text36_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -516,9 +516,9 @@ namespace talbeno.Views
                 this.三十七.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text37_1.Text = tys[0];
-                    this.text37_2.Text = tys[1];
-                    this.text37_3.Text = tys[2];
+                    this.text37_1.Text = storedConditions[0];
+                    this.text37_2.Text = storedConditions[1];
+                    this.text37_3.Text = storedConditions[2];
                 }
                 return;
             }
@@ -527,8 +527,8 @@ namespace talbeno.Views
                 this.三十八.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text38_1.Text = tys[0];
-                    this.text38_2.Text = tys[1];
+                    this.text38_1.Text = storedConditions[0];
+                    this.text38_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -537,8 +537,8 @@ namespace talbeno.Views
                 this.三十九.Visibility = Visibility.Visible;
                 if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                 {
-                    this.text39_1.Text = tys[0];
-                    this.text39_2.Text = tys[1];
+                    this.text39_1.Text = storedConditions[0];
+                    this.text39_2.Text = storedConditions[1];
                 }
                 return;
             }
@@ -584,7 +584,7 @@ namespace talbeno.Views
                     // lets a non-member start, and nothing on this page changes APP.Coins.
                     if (APP.Coins != "0")
                     {
-                        StratMake();
+                        StartMake();
                         return;
                     }
                     Growl.Warning("试用机会已用完，请开通会员使用", "");
@@ -592,10 +592,10 @@ namespace talbeno.Views
                     return;
                 }
                 // Members skip the trial check entirely.
-                StratMake();
+                StartMake();
             }
         }
-        private async void StratMake()
+        private async void StartMake()
         {
             // The JSON array and the '|'-joined writingModel.conditions are built from the same
             // boxes in the same order. ChooseMenuList later splits conditions on '|' and refills
@@ -663,7 +663,7 @@ namespace talbeno.Views
                             conditionsJsonArray.Add(this.text3_2.Text);
                             // text3_2 is optional. An empty second box still adds an empty array
                             // entry and an empty part, e.g. "Q3 review|", so the restore code
-                            // always finds tys[1].
+                            // always finds storedConditions[1].
                             this.writingModel.conditions = this.text3_1.Text + "|" + this.text3_2.Text;
                         }
                         else
@@ -841,7 +841,7 @@ namespace talbeno.Views
                                                                     conditionsJsonArray.Add(this.text13_4.Text);
                                                                     // The fourth box is optional, so a saved record
                                                                     // still has four parts and ChooseMenuList can read
-                                                                    // tys[3].
+                                                                    // storedConditions[3].
                                                                     this.writingModel.conditions = this.text13_1.Text + "|" + this.text13_2.Text + "|" + this.text13_3.Text + "|" + this.text13_4.Text;
                                                                 }
                                                                 else
@@ -1327,18 +1327,18 @@ namespace talbeno.Views
             this.result = "";
             this.isResult = false;
             // The generated text reaches this page only through MyClass_MyEvent, and no return
-            // value is used here. StratMake is async void, so ClickInput returns as soon as this
+            // value is used here. StartMake is async void, so ClickInput returns as soon as this
             // call yields.
             await RequestApi.MagicChatStream(json);
         }
         /// <summary>
-        /// Called once for every streamed chunk. It touches the loading overlay, and StartAnmiton
+        /// Called once for every streamed chunk. It touches the loading overlay, and StartAnimation
         /// creates a DispatcherTimer on the calling thread's dispatcher, so the event has to be
         /// raised on the UI thread for the overlay update and the ticks to work.
         /// </summary>
         private void MyClass_MyEvent(string message)
         {
-            // Hidden again on every chunk. The overlay shown by StratMake therefore stays up until
+            // Hidden again on every chunk. The overlay shown by StartMake therefore stays up until
             // the first chunk of a generation arrives.
             this._mainWindow._loading.Visibility = Visibility.Hidden;
             // Only non-members are sent to the membership dialog when a chunk reports that the
@@ -1350,18 +1350,18 @@ namespace talbeno.Views
             }
 
             // The running timer picks up appended text on its next tick. result is emptied only in
-            // StratMake, just before a new request.
+            // StartMake, just before a new request.
             this.result += message;
-            // Only the first chunk of a generation starts the timer. StratMake sets isResult to
+            // Only the first chunk of a generation starts the timer. StartMake sets isResult to
             // false before sending, and Timer_Tick sets it to false again once the end marker has
             // been shown.
             if (!this.isResult)
             {
-                this.StartAnmiton();
+                this.StartAnimation();
                 this.isResult = true;
             }
         }
-        private void StartAnmiton()
+        private void StartAnimation()
         {
             // A new timer is created for each generation. The previous one was stopped on its end
             // marker, and CreateButton stays disabled until then, so only one timer runs at a
@@ -1403,7 +1403,7 @@ namespace talbeno.Views
                     outputText.Text = result.Replace("|", "");
                     // The timer stops before the state below is reset. currentIndex goes back to 0
                     // and isResult to false so the next generation starts a fresh reveal. The
-                    // buttons disabled in StratMake come back only here.
+                    // buttons disabled in StartMake come back only here.
                     timer.Stop();
                     isResult = false;
                     currentIndex = 0;

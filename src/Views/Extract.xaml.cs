@@ -70,15 +70,14 @@ namespace talbeno.Views
             postData1.Add("link", parms1);
 
 
-            loading_improtCopywritingForLink.Visibility = Visibility.Visible;
+            loading_importCopywritingForLink.Visibility = Visibility.Visible;
 
             var response1 = await RequestApi.RemoveWatermark(postData1);
             if (response1["code"].ToString() == "200")
             {
 
                 string jsonStr1 = DesUtil.Decrypt(response1["data"].ToString(), "DES_KEY1");
-                JObject jsonObject1 = null;
-                jsonObject1 = JsonConvert.DeserializeObject<JObject>(jsonStr1);
+                JObject jsonObject1 = JsonConvert.DeserializeObject<JObject>(jsonStr1);
 
                 var response4 = await RequestApi.VideoParse(new JObject() { { "videoPath", jsonObject1["playAddr"].ToString() } });
                 if (response4.Property("code") != null)
@@ -86,15 +85,15 @@ namespace talbeno.Views
 
                     if (response4["code"].ToString() == "200")
                     {
-                        string taskId = DesUtil.Decrypt(response4["data"].ToString(), "DES_KEY2");
-                        JObject produtData11 = JsonConvert.DeserializeObject<JObject>(taskId);
+                        string taskJson = DesUtil.Decrypt(response4["data"].ToString(), "DES_KEY2");
+                        JObject taskData = JsonConvert.DeserializeObject<JObject>(taskJson);
 
-                        DescribeTaskStatus(produtData11["taskId"].ToString(), "1");
+                        DescribeTaskStatus(taskData["taskId"].ToString(), "1");
                     }
                     else
                     {
                         System.Windows.MessageBox.Show("解析失败");
-                        loading_improtCopywritingForLink.Visibility = Visibility.Collapsed;
+                        loading_importCopywritingForLink.Visibility = Visibility.Collapsed;
                         return;
 
                     }
@@ -104,7 +103,7 @@ namespace talbeno.Views
                 {
 
                     System.Windows.MessageBox.Show("解析失败");
-                    loading_improtCopywritingForLink.Visibility = Visibility.Collapsed;
+                    loading_importCopywritingForLink.Visibility = Visibility.Collapsed;
                     return;
 
                 }
@@ -114,7 +113,7 @@ namespace talbeno.Views
             {
                 System.Windows.MessageBox.Show(response1["message"].ToString());
 
-                loading_improtCopywritingForLink.Visibility = Visibility.Collapsed;
+                loading_importCopywritingForLink.Visibility = Visibility.Collapsed;
             }
 
 
@@ -145,7 +144,7 @@ namespace talbeno.Views
         }
 
         //导入提取文案 音频/视频
-        private async void ChooseImprotCopywritingOfMedio(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private async void ChooseImportCopywritingOfMedia(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (UserInfo.GetSettingString("userid").Trim().Length == 0)
             {
@@ -168,7 +167,7 @@ namespace talbeno.Views
             if (openFileDialog.ShowDialog() == true)
             {
                 Growl.Info("音视频文件上传中");
-                loading_improtCopywritingForMedio.Visibility = Visibility.Visible;
+                loading_importCopywritingForMedia.Visibility = Visibility.Visible;
                 string filePath = openFileDialog.FileName;
 
                 string name = filePath.Substring(filePath.LastIndexOf("\\") + 1).Split(".")[0];
@@ -187,10 +186,10 @@ namespace talbeno.Views
 
 
 
-                int chopChar_lg = mediaUrl.IndexOf('?');
-                if (chopChar_lg != -1)
+                int queryIndex = mediaUrl.IndexOf('?');
+                if (queryIndex != -1)
                 {
-                    mediaUrl = mediaUrl.Substring(0, chopChar_lg);
+                    mediaUrl = mediaUrl.Substring(0, queryIndex);
                 }
 
                 var response3 = await RequestApi.VideoParse(new JObject() { { "videoPath", mediaUrl } });
@@ -199,16 +198,16 @@ namespace talbeno.Views
                     if (response3["code"].ToString() == "200")
                     {
 
-                        string postData = DesUtil.Decrypt(response3["data"].ToString(), "DES_KEY2");
-                        JObject produtData = JsonConvert.DeserializeObject<JObject>(postData);
+                        string taskJson = DesUtil.Decrypt(response3["data"].ToString(), "DES_KEY2");
+                        JObject taskData = JsonConvert.DeserializeObject<JObject>(taskJson);
 
-                        DescribeTaskStatus(produtData["taskId"].ToString(), "2");
+                        DescribeTaskStatus(taskData["taskId"].ToString(), "2");
                     }
                     else
                     {
 
                         System.Windows.MessageBox.Show("解析失败");
-                        loading_improtCopywritingForMedio.Visibility = Visibility.Collapsed;
+                        loading_importCopywritingForMedia.Visibility = Visibility.Collapsed;
                         return;
                     }
                 }
@@ -217,7 +216,7 @@ namespace talbeno.Views
 
                     System.Windows.MessageBox.Show("解析失败");
 
-                    loading_improtCopywritingForMedio.Visibility = Visibility.Collapsed;
+                    loading_importCopywritingForMedia.Visibility = Visibility.Collapsed;
 
                     return;
 
@@ -254,16 +253,16 @@ namespace talbeno.Views
                 SpeakerNumber = 0,
                 ResTextFormat = 0,
                 SourceType = 0,
-                Url = url.ToString()
+                Url = url
             };
 
 
 
-            var sstest = AbstractModel.ToJsonString(client.CreateRecTaskSync(createRecTaskRequest));
+            var responseJson = AbstractModel.ToJsonString(client.CreateRecTaskSync(createRecTaskRequest));
 
-            JObject jo1 = (JObject)JsonConvert.DeserializeObject(sstest);
+            JObject response = (JObject)JsonConvert.DeserializeObject(responseJson);
 
-            return jo1["Data"]["TaskId"].ToString();
+            return response["Data"]["TaskId"].ToString();
 
         }
 
@@ -297,9 +296,9 @@ namespace talbeno.Views
                 var response = await RequestApi.GetTransResult(postData1);
                 if (response["code"].ToString() != "200")
                 {
-                    if ("1" == type) { loading_improtCopywritingForLink.Visibility = Visibility.Hidden; }
-                    if ("2" == type) { loading_improtCopywritingForMedio.Visibility = Visibility.Hidden; }
-                    if ("3" == type) { loading_improtCopywritingForText.Visibility = Visibility.Hidden; }
+                    if ("1" == type) { loading_importCopywritingForLink.Visibility = Visibility.Hidden; }
+                    if ("2" == type) { loading_importCopywritingForMedia.Visibility = Visibility.Hidden; }
+                    if ("3" == type) { loading_importCopywritingForText.Visibility = Visibility.Hidden; }
 
                     System.Windows.MessageBox.Show(response["message"].ToString());
                     timer.Stop();
@@ -307,22 +306,21 @@ namespace talbeno.Views
                 }
 
                 string jsonStr = DesUtil.Decrypt(response["data"].ToString(), "DES_KEY3");
-                JObject jsonObject = null;
-                jsonObject = JsonConvert.DeserializeObject<JObject>(jsonStr);
+                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(jsonStr);
                 try
                 {
                     if (jsonObject["status"].ToString() == "2")
                     {
 
-                        if ("1" == type) { loading_improtCopywritingForLink.Visibility = Visibility.Hidden; }
-                        if ("2" == type) { loading_improtCopywritingForMedio.Visibility = Visibility.Hidden; }
-                        if ("3" == type) { loading_improtCopywritingForText.Visibility = Visibility.Hidden; }
+                        if ("1" == type) { loading_importCopywritingForLink.Visibility = Visibility.Hidden; }
+                        if ("2" == type) { loading_importCopywritingForMedia.Visibility = Visibility.Hidden; }
+                        if ("3" == type) { loading_importCopywritingForText.Visibility = Visibility.Hidden; }
 
-                        String sstest = jsonObject["result"].ToString();
+                        String resultText = jsonObject["result"].ToString();
 
-                        sstest = Regex.Replace(sstest, "\\[[^\\]]+\\]", ""); //去[1:1:1,1:1:2]时间文案中括号里面的
+                        resultText = Regex.Replace(resultText, "\\[[^\\]]+\\]", ""); //去[1:1:1,1:1:2]时间文案中括号里面的
 
-                        outputText.Text = sstest;
+                        outputText.Text = resultText;
                         timer.Stop();
                     }
                     else if (jsonObject["status"].ToString() == "3")
@@ -330,9 +328,9 @@ namespace talbeno.Views
 
                         System.Windows.MessageBox.Show("解析失败", "");
 
-                        if ("1" == type) { loading_improtCopywritingForLink.Visibility = Visibility.Hidden; }
-                        if ("2" == type) { loading_improtCopywritingForMedio.Visibility = Visibility.Hidden; }
-                        if ("3" == type) { loading_improtCopywritingForText.Visibility = Visibility.Hidden; }
+                        if ("1" == type) { loading_importCopywritingForLink.Visibility = Visibility.Hidden; }
+                        if ("2" == type) { loading_importCopywritingForMedia.Visibility = Visibility.Hidden; }
+                        if ("3" == type) { loading_importCopywritingForText.Visibility = Visibility.Hidden; }
 
                         timer.Stop();
                     }
@@ -344,9 +342,9 @@ namespace talbeno.Views
                 }
                 catch
                 {
-                    if ("1" == type) { loading_improtCopywritingForLink.Visibility = Visibility.Hidden; }
-                    if ("2" == type) { loading_improtCopywritingForMedio.Visibility = Visibility.Hidden; }
-                    if ("3" == type) { loading_improtCopywritingForText.Visibility = Visibility.Hidden; }
+                    if ("1" == type) { loading_importCopywritingForLink.Visibility = Visibility.Hidden; }
+                    if ("2" == type) { loading_importCopywritingForMedia.Visibility = Visibility.Hidden; }
+                    if ("3" == type) { loading_importCopywritingForText.Visibility = Visibility.Hidden; }
                     System.Windows.MessageBox.Show("解析失败", "");
 
                     timer.Stop();
@@ -357,7 +355,7 @@ namespace talbeno.Views
         }
 
         //导入提取文案 文本
-        private void ChooseImprotCopywritingOfText(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void ChooseImportCopywritingOfText(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (UserInfo.GetSettingString("userid").Trim().Length == 0)
             {
@@ -372,7 +370,7 @@ namespace talbeno.Views
                 return;
             }
 
-            loading_improtCopywritingForText.Visibility = Visibility.Visible;
+            loading_importCopywritingForText.Visibility = Visibility.Visible;
 
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Title = APP.AppName + "-选择文本文件";
@@ -382,7 +380,7 @@ namespace talbeno.Views
             if (openFileDialog.ShowDialog() == true)
             {
                 Growl.Info("文本文件解析中...", "文本文件解析中...");
-                loading_improtCopywritingForText.Visibility = Visibility.Visible;
+                loading_importCopywritingForText.Visibility = Visibility.Visible;
 
                 string filePath = openFileDialog.FileName;
                 string fileFormat = filePath.Substring(filePath.LastIndexOf("\\") + 1).Split(".").Last().ToLower();
@@ -412,7 +410,7 @@ namespace talbeno.Views
                 catch (Exception Msg)
                 {
 
-                    loading_improtCopywritingForText.Visibility = Visibility.Hidden;
+                    loading_importCopywritingForText.Visibility = Visibility.Hidden;
 
 
                     if (Msg.Message.Contains("另一进程使用"))
@@ -430,13 +428,13 @@ namespace talbeno.Views
 
                 outputText.Text = String.Join(Environment.NewLine, contents);
 
-                loading_improtCopywritingForText.Visibility = Visibility.Hidden;
+                loading_importCopywritingForText.Visibility = Visibility.Hidden;
 
                 Growl.Success("解析成功");
             }
             else
             {
-                loading_improtCopywritingForText.Visibility = Visibility.Hidden;
+                loading_importCopywritingForText.Visibility = Visibility.Hidden;
             }
 
 

@@ -191,7 +191,7 @@ namespace talbeno.Views
             result += message;
             if (!isResult)
             {
-                StartAnmiton();
+                StartAnimation();
                 isResult = true;
             }
         }
@@ -200,7 +200,7 @@ namespace talbeno.Views
         /// One character is shown per 15 ms tick, about 67 per second, so a 1,000-character reply
         /// takes at least 15 s.
         /// </summary>
-        private void StartAnmiton()
+        private void StartAnimation()
         {
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(15);
@@ -377,10 +377,10 @@ namespace talbeno.Views
                 if (writingModel.conditions.Length > 0)
                 {
                     // Strength and type are the last two parts; any '|' belongs to the input.
-                    string[] conditonArr = writingModel.conditions.Split("|");
-                    inputText.Text = string.Join("|", conditonArr.Take(conditonArr.Length - 2));
-                    StrengthSlider.Value = Convert.ToInt32(conditonArr[conditonArr.Length - 2]);
-                    initTypeList(conditonArr[conditonArr.Length - 1]);
+                    string[] conditionArr = writingModel.conditions.Split("|");
+                    inputText.Text = string.Join("|", conditionArr.Take(conditionArr.Length - 2));
+                    StrengthSlider.Value = Convert.ToInt32(conditionArr[conditionArr.Length - 2]);
+                    initTypeList(conditionArr[conditionArr.Length - 1]);
                 }
             }
         }

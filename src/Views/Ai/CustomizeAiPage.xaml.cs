@@ -54,7 +54,7 @@ namespace talbeno.Views.Ai
         /// <summary>
         /// 智能写作语言
         /// </summary>
-        private string zdyLanugh = "中文";
+        private string zdyLanguage = "中文";
         /// <summary>
         /// 周报模版
         /// </summary>
@@ -66,7 +66,7 @@ namespace talbeno.Views.Ai
         /// <summary>
         /// 新媒体
         /// </summary>
-        private string xmtConteng = "";
+        private string xmtContent = "";
         /// <summary>
         /// 菜系
         /// </summary>
@@ -150,7 +150,7 @@ namespace talbeno.Views.Ai
         private void Lau_click(object sender, RoutedEventArgs e)
         {
             var checkedRadioButton = (RadioButton)sender;
-            zdyLanugh = (String)checkedRadioButton.Content;
+            zdyLanguage = (String)checkedRadioButton.Content;
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace talbeno.Views.Ai
             var checkedRadioButton = (RadioButton)sender;
             // Stays "" until a choice is clicked or restored; it is sent as the "content" key
             // of conditionsMap.
-            xmtConteng = (String)checkedRadioButton.Content;
+            xmtContent = (String)checkedRadioButton.Content;
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace talbeno.Views.Ai
         public void ChooseOneOfMenuList(CreationContentModel templateModel)
         {
             title = templateModel.title;
-            String[] conditons=null;
+            String[] storedConditions=null;
             // Once created, the same writingModel serves every template opened later on this page.
             // Its promptId is set only here.
             if (writingModel == null)
@@ -206,19 +206,19 @@ namespace talbeno.Views.Ai
             {
                 //初始化智能写作的参数
                 outputText.Text = writingModel.text;
-                // Splits only when something is stored. Otherwise conditons stays null, and each
-                // case below tests writingModel.conditions before reading it.
+                // Splits only when something is stored. Otherwise storedConditions stays null, and
+                // each case below tests writingModel.conditions before reading it.
                 if (writingModel.conditions.Length>0)
                 {
                     // The split has no escaping. For example, "有说服力|a|b" gives three parts, and a
                     // field text "a|b" becomes two parts.
-                    conditons = writingModel.conditions.Split("|");
+                    storedConditions = writingModel.conditions.Split("|");
                 }
             }
 
             //初始化数据
             zdyStyle = "有说服力";
-            zdyLanugh = "中文";
+            zdyLanguage = "中文";
 
             // While the typing effect runs, switching templates is refused with a warning.
             if (isResult)
@@ -227,7 +227,7 @@ namespace talbeno.Views.Ai
                 return;
             }
 
-            // Titles must match the ones tested in StratMake character for character, including
+            // Titles must match the ones tested in StartMake character for character, including
             // the full-width bracket and quotes. A title missing here falls to default.
             switch (templateModel.title)
             {
@@ -236,17 +236,17 @@ namespace talbeno.Views.Ai
                     zidingyi.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length>0)
                     {
-                        // Index 0 is the tone and index 1 the text, matching what StratMake
+                        // Index 0 is the tone and index 1 the text, matching what StartMake
                         // stores.
-                        initToneTypes(conditons[0]);
-                        Zidingyi.Text = conditons[1]; 
+                        initToneTypes(storedConditions[0]);
+                        Zidingyi.Text = storedConditions[1]; 
                     }
                     break;
                 case "AI绘画描述词":
                     huihua.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Huihua.Text = conditons[0];
+                        Huihua.Text = storedConditions[0];
                     }
                     break;
                 case "全文写作(步骤式）":
@@ -255,119 +255,119 @@ namespace talbeno.Views.Ai
                     {
                         // Indices 0–5 follow the stored order
                         // tone|language|title|outline|keywords|content.
-                        initToneTypes(conditons[0]);
-                        initLanguageTypes(conditons[1]);
-                        Quanwen1.Text = conditons[2];
-                        Quanwen2.Text = conditons[3];
-                        Quanwen3.Text = conditons[4];
-                        Quanwen4.Text = conditons[5];
+                        initToneTypes(storedConditions[0]);
+                        initLanguageTypes(storedConditions[1]);
+                        Quanwen1.Text = storedConditions[2];
+                        Quanwen2.Text = storedConditions[3];
+                        Quanwen3.Text = storedConditions[4];
+                        Quanwen4.Text = storedConditions[5];
                     }
                     break;
                 case "日报/周报/月报":
                     zhoubao.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initJiHuaTypes(conditons[0]);
-                        ZhouBao.Text = conditons[1];
+                        initJiHuaTypes(storedConditions[0]);
+                        ZhouBao.Text = storedConditions[1];
                     }
                     break;
                 case "种草文案":
                     redbooks.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initRedBooksTypes(conditons[0]);
-                        RedBooks1.Text = conditons[1];
-                        RedBooks2.Text = conditons[2];
+                        initRedBooksTypes(storedConditions[0]);
+                        RedBooks1.Text = storedConditions[1];
+                        RedBooks2.Text = storedConditions[2];
                     }
                     break;
                 case "文章开头段":
                     wenzhang.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Wenzhang1.Text = conditons[0];
+                        Wenzhang1.Text = storedConditions[0];
                     }
                     break;
                 case "带货视频口播稿":
                     daihuo.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Daihuo3.Text = conditons[0];
-                        Daihuo4.Text = conditons[1];
+                        Daihuo3.Text = storedConditions[0];
+                        Daihuo4.Text = storedConditions[1];
                     }
                     break;
                 case "营销文案-戳痛点":
                     yingxiao.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        YinXiaoWen1.Text = conditons[1];
-                        YinXiaoWen2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        YinXiaoWen1.Text = storedConditions[1];
+                        YinXiaoWen2.Text = storedConditions[2];
                     }
                     break;
                 case "餐馆探店文案":
                     canguan.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Canguan1.Text = conditons[0];
-                        Canguan2.Text = conditons[1];
-                        Canguan3.Text = conditons[2];
+                        Canguan1.Text = storedConditions[0];
+                        Canguan2.Text = storedConditions[1];
+                        Canguan3.Text = storedConditions[2];
                     }
                     break;
                 case "景点打卡文案":
                     jingdian.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Jingdian1.Text = conditons[0];
+                        Jingdian1.Text = storedConditions[0];
                     }
                     break;
                 case "概括总结":
                     gaikuo.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Gaikuo1.Text = conditons[1];
+                        initToneTypes(storedConditions[0]);
+                        Gaikuo1.Text = storedConditions[1];
                     }
                     break;
                 case "发言稿":
                     fayan.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initLanguageTypes(conditons[0]);
-                        Fayan1.Text = conditons[1];
-                        Fayan2.Text = conditons[2];
+                        initLanguageTypes(storedConditions[0]);
+                        Fayan1.Text = storedConditions[1];
+                        Fayan2.Text = storedConditions[2];
                     }
                     break;
                 case "日程计划":
                     richeng.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Richeng1.Text = conditons[0];
-                        Richeng2.Text = conditons[1];
+                        Richeng1.Text = storedConditions[0];
+                        Richeng2.Text = storedConditions[1];
                     }
                     break;
                 case "社交app个性签名":
                     shejiao.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Shejiao1.Text = conditons[0];
-                        Shejiao2.Text = conditons[1];
+                        Shejiao1.Text = storedConditions[0];
+                        Shejiao2.Text = storedConditions[1];
                     }
                     break;
                 case "大厨私房菜":
                     caixi.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initCuisines(conditons[0]);
-                        Caixi1.Text = conditons[1];
-                        Caixi2.Text = conditons[2];
+                        initCuisines(storedConditions[0]);
+                        Caixi1.Text = storedConditions[1];
+                        Caixi2.Text = storedConditions[2];
                     } 
                     break;
                 case "梦境分析":
                     mengjing.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Mengjing1.Text = conditons[0];
-                        Mengjing2.Text = conditons[1];
+                        Mengjing1.Text = storedConditions[0];
+                        Mengjing2.Text = storedConditions[1];
                     }
                     break;
                 case "文章续写":
@@ -376,15 +376,15 @@ namespace talbeno.Views.Ai
                     {
                         // Index 0 is the article text. An article that itself contains '|' splits
                         // into extra parts here.
-                        Xuxie1.Text = conditons[0];
-                        Xuxie2.Text = conditons[1];
+                        Xuxie1.Text = storedConditions[0];
+                        Xuxie2.Text = storedConditions[1];
                     }
                     break;
                 case "标题生成":
                     wenzhang3.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Wenzhang3.Text = conditons[0];
+                        Wenzhang3.Text = storedConditions[0];
                     }
                     break;
                 case "新媒体全文写作":
@@ -392,366 +392,366 @@ namespace talbeno.Views.Ai
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
                         // Stored order is writer content type|tone|language|keywords|count.
-                        initWriterContentTypes(conditons[0]);
-                        initToneTypes(conditons[1]);
-                        initLanguageTypes(conditons[2]);
-                        Xinmeiti.Text = conditons[3];
+                        initWriterContentTypes(storedConditions[0]);
+                        initToneTypes(storedConditions[1]);
+                        initLanguageTypes(storedConditions[2]);
+                        Xinmeiti.Text = storedConditions[3];
                         // Assigning count runs count_TextChanged, so a stored non-numeric value
                         // clears the field and one above 3000 becomes "3000". The same applies to
                         // Mengjing2 and Xuxie2.
-                        count.Text = conditons[4];
+                        count.Text = storedConditions[4];
                     }
                     break;
                 case "短视频带货文案":
                     duanshipin.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Duanshipin.Text = conditons[0];
+                        Duanshipin.Text = storedConditions[0];
                     }
                     break;
                 case "新媒体文章标题":
                     xinmeitibt.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Xinmeiti1.Text = conditons[0];
+                        Xinmeiti1.Text = storedConditions[0];
                     }
                     break;
                 case "文章SEO优化":
                     seo.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Seo1.Text = conditons[1];
-                        Seo2.Text = conditons[2];
-                        Seo3.Text = conditons[3];
-                        Seo4.Text = conditons[4];
+                        initToneTypes(storedConditions[0]);
+                        Seo1.Text = storedConditions[1];
+                        Seo2.Text = storedConditions[2];
+                        Seo3.Text = storedConditions[3];
+                        Seo4.Text = storedConditions[4];
                     }
                     break;
                 case "文章章节内容":
                     zhangjie.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Zhangjie1.Text = conditons[0];
-                        Zhangjie2.Text = conditons[1];
+                        Zhangjie1.Text = storedConditions[0];
+                        Zhangjie2.Text = storedConditions[1];
                     }
                     break;
                 case "短视频带货标题":
                     daihuobiaoti.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Daihuo1.Text = conditons[0];
-                        Daihuo2.Text = conditons[1];
+                        Daihuo1.Text = storedConditions[0];
+                        Daihuo2.Text = storedConditions[1];
                     }
                     break;
                 case "视频灵感":
                     shipin.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Shipin1.Text = conditons[1];
-                        Shipin2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Shipin1.Text = storedConditions[1];
+                        Shipin2.Text = storedConditions[2];
                     }
                     break;
                 case "视频吸睛开头":
                     xijing.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Xijing.Text = conditons[1];
+                        initToneTypes(storedConditions[0]);
+                        Xijing.Text = storedConditions[1];
                     }
                     break;
                 case "视频标题":
                     shipinbt.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Shipinb1.Text = conditons[1];
-                        Shipinb2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Shipinb1.Text = storedConditions[1];
+                        Shipinb2.Text = storedConditions[2];
                     }
                     break;
                 case "短视频脚本大纲":
                     shipinjb.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Shipinj1.Text = conditons[0];
-                        Shipinj2.Text = conditons[1];
+                        Shipinj1.Text = storedConditions[0];
+                        Shipinj2.Text = storedConditions[1];
                     }
                     break;
                 case "视频介绍":
                     shipinjs.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Shipind1.Text = conditons[1];
-                        Shipind2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Shipind1.Text = storedConditions[1];
+                        Shipind2.Text = storedConditions[2];
                     }
                     break;
                 case "短视频分镜灵感":
                     shipinfj.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Shipinf1.Text = conditons[0];
+                        Shipinf1.Text = storedConditions[0];
                     }
                     break;
                 case "文章主题及大纲":
                     zhuti.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Wenzhang.Text = conditons[1];
+                        initToneTypes(storedConditions[0]);
+                        Wenzhang.Text = storedConditions[1];
                     }
                     break;
                 case "论文大纲":
                     lunwendg.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Lunwen1.Text = conditons[0];
-                        Lunwen2.Text = conditons[1];
+                        Lunwen1.Text = storedConditions[0];
+                        Lunwen2.Text = storedConditions[1];
                     }
                     break;
                 case "论文摘要":
                     lunwenzy.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Lunwen3.Text = conditons[0];
-                        Lunwen4.Text = conditons[1];
+                        Lunwen3.Text = storedConditions[0];
+                        Lunwen4.Text = storedConditions[1];
                     }
                     break;
                 case "论文标题":
                     lunwenbt.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Lunwen5.Text = conditons[0];
+                        Lunwen5.Text = storedConditions[0];
                     }
                     break;
                 case "雅思大作文":
                     yasi.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Yasi.Text = conditons[0];
+                        Yasi.Text = storedConditions[0];
                     }
                     break;
                 case "学生会活动策划":
                     huodong.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Xuesheng1.Text = conditons[0];
-                        Xuesheng2.Text = conditons[1];
-                        Xuesheng3.Text = conditons[2];
-                        Xuesheng4.Text = conditons[3];
+                        Xuesheng1.Text = storedConditions[0];
+                        Xuesheng2.Text = storedConditions[1];
+                        Xuesheng3.Text = storedConditions[2];
+                        Xuesheng4.Text = storedConditions[3];
                     }
                     break;
                 case "产品特性描述":
                     chanping_td.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Chanping1.Text = conditons[1];
-                        Chanping2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Chanping1.Text = storedConditions[1];
+                        Chanping2.Text = storedConditions[2];
                     }
                     break;
                 case "产品简介":
                     cpdesc.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Cpdesc1.Text = conditons[1];
-                        Cpdesc2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Cpdesc1.Text = storedConditions[1];
+                        Cpdesc2.Text = storedConditions[2];
                     }
                     break;
                 case "产品卖点罗列":
                     chanpin_mdll.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Chanpin1.Text = conditons[1];
-                        Chanpin2.Text = conditons[2];
-                        Chanpin3.Text = conditons[3];
+                        initToneTypes(storedConditions[0]);
+                        Chanpin1.Text = storedConditions[1];
+                        Chanpin2.Text = storedConditions[2];
+                        Chanpin3.Text = storedConditions[3];
                     }
                     break;
                 case "商品优质好评":
                     chanpin_yzhp.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Chanpin4.Text = conditons[1];
-                        Chanpin5.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Chanpin4.Text = storedConditions[1];
+                        Chanpin5.Text = storedConditions[2];
                     }
                     break;
                 case "营销文案-引导下单":
                     yx_ydxd.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Yinxiao1.Text = conditons[0];
-                        Yinxiao2.Text = conditons[1];
+                        Yinxiao1.Text = storedConditions[0];
+                        Yinxiao2.Text = storedConditions[1];
                     }
                     break;
                 case "“离婚式”广告":
                     gg_lh.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Linhun1.Text = conditons[0];
-                        Linhun2.Text = conditons[1];
+                        Linhun1.Text = storedConditions[0];
+                        Linhun2.Text = storedConditions[1];
                     }
                     break;
                 case "Slogan广告语":
                     gg_slogan.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Slogan.Text = conditons[0];
+                        Slogan.Text = storedConditions[0];
                     }
                     break;
                 case "广告描述":
                     gg_mscc.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Guang1.Text = conditons[1];
-                        Guang2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Guang1.Text = storedConditions[1];
+                        Guang2.Text = storedConditions[2];
                     }
                     break;
                 case "广告标语":
                     gg_bgbs.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Guang3.Text = conditons[1];
-                        Guang4.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Guang3.Text = storedConditions[1];
+                        Guang4.Text = storedConditions[2];
                     }
                     break;
                 case "facebook广告标题":
                     gg_fbbt.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Guang5.Text = conditons[1];
-                        Guang6.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Guang5.Text = storedConditions[1];
+                        Guang6.Text = storedConditions[2];
                     }
                     break;
                 case "facebook广告描述":
                     gg_fbms.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Guang7.Text = conditons[1];
-                        Guang8.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Guang7.Text = storedConditions[1];
+                        Guang8.Text = storedConditions[2];
                     }
                     break;
                 case "网站首页SEO优化":
                     wz_seo.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        wangzhan1.Text = conditons[1];
-                        wangzhan2.Text = conditons[2];
-                        wangzhan3.Text = conditons[3];
+                        initToneTypes(storedConditions[0]);
+                        wangzhan1.Text = storedConditions[1];
+                        wangzhan2.Text = storedConditions[2];
+                        wangzhan3.Text = storedConditions[3];
                     }
                     break;
                 case "网页大标题":
                     wz_bt.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Wangye1.Text = conditons[1];
-                        Wangye2.Text = conditons[2];
-                        Wangye3.Text = conditons[3];
+                        initToneTypes(storedConditions[0]);
+                        Wangye1.Text = storedConditions[1];
+                        Wangye2.Text = storedConditions[2];
+                        Wangye3.Text = storedConditions[3];
                     }
                     break;
                 case "公司背景":
                     wz_ghbj.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Gongsi1.Text = conditons[1];
-                        Gongsi2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Gongsi1.Text = storedConditions[1];
+                        Gongsi2.Text = storedConditions[2];
                     }
                     break;
                 case "产品核心价值":
                     wz_hxjz.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Gongsi3.Text = conditons[1];
+                        initToneTypes(storedConditions[0]);
+                        Gongsi3.Text = storedConditions[1];
                     }
                     break;
                 case "产品核心要点":
                     wz_hxyd.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Gongsi4.Text = conditons[1];
-                        Gongsi5.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Gongsi4.Text = storedConditions[1];
+                        Gongsi5.Text = storedConditions[2];
                     }
                     break;
                 case "公司或产品起名":
                     wz_qm.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        tbnaming1.Text = conditons[1];
-                        tbnaming2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        tbnaming1.Text = storedConditions[1];
+                        tbnaming2.Text = storedConditions[2];
                     }
                     break;
                 case "人物塑造":
                     qiangren.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        Renwu1.Text = conditons[1];
-                        Renwu2.Text = conditons[2];
+                        initToneTypes(storedConditions[0]);
+                        Renwu1.Text = storedConditions[1];
+                        Renwu2.Text = storedConditions[2];
                     }
                     break;
                 case "赛博朋克鬼故事":
                     gushi.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Saibo.Text = conditons[0];
+                        Saibo.Text = storedConditions[0];
                     }
                     break;
                 case "疯狂星期四":
                     fengkuang.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Fengkuang.Text = conditons[0];
+                        Fengkuang.Text = storedConditions[0];
                     }
                     break;
                 case "对联":
                     duilian.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Duilian.Text = conditons[0];
+                        Duilian.Text = storedConditions[0];
                     }
                     break;
                 case "散文":
                     sanwen.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Sanwen1.Text = conditons[0];
-                        Sanwen2.Text = conditons[1];
+                        Sanwen1.Text = storedConditions[0];
+                        Sanwen2.Text = storedConditions[1];
                     }
                     break;
                 case "现代诗":
                     xiandaishi.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initPoesy(conditons[0]);
-                        Shi1.Text = conditons[1];
-                        Shi2.Text = conditons[2];
+                        initPoesy(storedConditions[0]);
+                        Shi1.Text = storedConditions[1];
+                        Shi2.Text = storedConditions[2];
                     }
                     break;
                 case "废话文学生成器":
                     feihua.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        Feihua.Text = conditons[0];
+                        Feihua.Text = storedConditions[0];
                     }
                     break;
                 case "创意故事":
                     story.Visibility = Visibility.Visible;
                     if (writingModel.conditions != null && writingModel.conditions.Length > 0)
                     {
-                        initToneTypes(conditons[0]);
-                        tbStory.Text = conditons[1];
+                        initToneTypes(storedConditions[0]);
+                        tbStory.Text = storedConditions[1];
                     }
                     break;
                 default:
@@ -810,20 +810,20 @@ namespace talbeno.Views.Ai
             {
                 if (talbeno.Common.APP.Coins != "0")
                 {
-                    StratMake();
+                    StartMake();
                     return;
                 }
                 Growl.Warning("试用机会已用完，请开通会员使用", "");
                 _mainWindow.ClickVip(null, null);
                 return;
             }
-            StratMake();
+            StartMake();
         }
 
         /// <summary>
         /// 开始创作
         /// </summary>
-        private async void StratMake()
+        private async void StartMake()
         {
             // obj is the request body. Most templates put a JSON array under "conditions", ordered
             // as the backend prompt expects, which often differs from the on-screen order.
@@ -832,7 +832,7 @@ namespace talbeno.Views.Ai
             // order in step with its restore indices; the sent order can change on its own.
             JObject obj = new JObject();
             JArray conditions = new JArray();
-            JObject conditionslMap = new JObject();
+            JObject conditionsMap = new JObject();
             if (title == "智能写作")
             {
                 // Both this form and string.IsNullOrEmpty reject only an exactly empty field;
@@ -886,7 +886,7 @@ namespace talbeno.Views.Ai
                 }
                 // Sent as language, tone, keywords, title, outline, content. Stored as
                 // tone|language|title|outline|keywords|content to suit the restore indices.
-                conditions.Add(zdyLanugh);
+                conditions.Add(zdyLanguage);
                 conditions.Add(zdyStyle);
                 conditions.Add(Quanwen3.Text);
                 conditions.Add(Quanwen1.Text);
@@ -895,7 +895,7 @@ namespace talbeno.Views.Ai
 
                 obj.Add("conditions", conditions);
                 obj.Add("promptId", "71");
-                writingModel.conditions = zdyStyle+"|"+zdyLanugh+"|"+ Quanwen1.Text+ "|" + Quanwen2.Text+"|"+ Quanwen3.Text+"|"+Quanwen4.Text;
+                writingModel.conditions = zdyStyle+"|"+zdyLanguage+"|"+ Quanwen1.Text+ "|" + Quanwen2.Text+"|"+ Quanwen3.Text+"|"+Quanwen4.Text;
             }
             else if (title == "日报/周报/月报")
             {
@@ -1056,12 +1056,12 @@ namespace talbeno.Views.Ai
                     return;
                 }
                 // Sent as language, content, occasion. Stored as language|occasion|content.
-                conditions.Add(zdyLanugh);
+                conditions.Add(zdyLanguage);
                 conditions.Add(Fayan2.Text);
                 conditions.Add(Fayan1.Text);
                 obj.Add("conditions", conditions);
                 obj.Add("promptId", "97");
-                writingModel.conditions = zdyLanugh + "|" + Fayan1.Text + "|" + Fayan2.Text;
+                writingModel.conditions = zdyLanguage + "|" + Fayan1.Text + "|" + Fayan2.Text;
             }
             else if (title == "日程计划")
             {
@@ -1159,17 +1159,17 @@ namespace talbeno.Views.Ai
                     return;
                 }
                 // Only this template sends a keyed "conditionsMap" instead of the positional
-                // array. xmtConteng starts as "" and changes only when a 文案类型 radio is clicked or a
+                // array. xmtContent starts as "" and changes only when a 文案类型 radio is clicked or a
                 // saved piece is restored, so "content" may be sent empty. count.Text is not checked
                 // and may also be "".
-                conditionslMap.Add("content", xmtConteng);
-                conditionslMap.Add("tone", zdyStyle);
-                conditionslMap.Add("language", zdyLanugh);
-                conditionslMap.Add("keywords", Xinmeiti.Text);
-                conditionslMap.Add("num", count.Text);
-                obj.Add("conditionsMap", conditionslMap);
+                conditionsMap.Add("content", xmtContent);
+                conditionsMap.Add("tone", zdyStyle);
+                conditionsMap.Add("language", zdyLanguage);
+                conditionsMap.Add("keywords", Xinmeiti.Text);
+                conditionsMap.Add("num", count.Text);
+                obj.Add("conditionsMap", conditionsMap);
                 obj.Add("promptId", "11302");
-                writingModel.conditions = xmtConteng + "|" + zdyStyle + "|" + zdyLanugh + "|" + Xinmeiti.Text + "|" + count.Text;
+                writingModel.conditions = xmtContent + "|" + zdyStyle + "|" + zdyLanguage + "|" + Xinmeiti.Text + "|" + count.Text;
             }
             else if (title == "新媒体文章标题")
             {
@@ -1932,12 +1932,12 @@ namespace talbeno.Views.Ai
         /// <summary>
         /// Runs once per streamed chunk raised through Request.MyEvent1038. Every chunk is appended
         /// to result, including one reporting that uses are exhausted, so that text is typed into
-        /// the output too. The first chunk after StratMake starts the timer; later chunks only make
+        /// the output too. The first chunk after StartMake starts the timer; later chunks only make
         /// result longer.
         /// </summary>
         private void MyClass_MyEvent(string message)
         {
-            // The overlay shown by StratMake is hidden as soon as any chunk arrives. From then on
+            // The overlay shown by StartMake is hidden as soon as any chunk arrives. From then on
             // the typing effect shows progress.
             _mainWindow._loading.Visibility = Visibility.Collapsed;
             // The VIP page opens only for non-VIP users. A VIP user just sees the message typed
@@ -1953,7 +1953,7 @@ namespace talbeno.Views.Ai
             if (!isResult)
             {
                 //开启定时器
-                StartAnmiton();
+                StartAnimation();
                 isResult = true;
             }
         }
@@ -1961,9 +1961,9 @@ namespace talbeno.Views.Ai
         /// <summary>
         /// 构建动画
         /// </summary>
-        private void StartAnmiton()
+        private void StartAnimation()
         {
-            // A new timer is made per stream. StartAnmiton is reached only while isResult is
+            // A new timer is made per stream. StartAnimation is reached only while isResult is
             // false, so in this flow one timer runs at a time.
             timer = new DispatcherTimer();
             // 15 ms per character is about 66 characters per second. A 3000-character result takes
@@ -2099,7 +2099,7 @@ namespace talbeno.Views.Ai
             if (outputText.Text.Length > 0)
             {
                 // The saved text is trimmed. The same writingModel instance is updated and
-                // inserted on each save, carrying the conditions from the last StratMake and the
+                // inserted on each save, carrying the conditions from the last StartMake and the
                 // current title.
                 String info = outputText.Text.Trim();
                 writingModel.text = info;
@@ -2179,7 +2179,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
-                    zdyLanugh = value;
+                    zdyLanguage = value;
                 }
                 else
                 {
@@ -2250,7 +2250,7 @@ namespace talbeno.Views.Ai
                 if (model.type.Equals(value))
                 {
                     model.isChecked = true;
-                    xmtConteng = value;
+                    xmtContent = value;
                 }
                 else
                 {

@@ -11,16 +11,16 @@ using System.Windows.Controls;
 namespace talbeno.Views
 {
     /// <summary>
-    /// Watermarkc.xaml 的交互逻辑
+    /// Watermark.xaml 的交互逻辑
     /// </summary>
-    public partial class Watermarkc : Page
+    public partial class Watermark : Page
     {
-        string VudioUrl = "";
+        string VideoUrl = "";
         private MainWindow _mainWindow = Application.Current.Windows
                                         .Cast<Window>()
                                         .FirstOrDefault(window => window is MainWindow)
                                         as MainWindow;
-        public Watermarkc()
+        public Watermark()
         {
             InitializeComponent();
         }
@@ -29,7 +29,7 @@ namespace talbeno.Views
         /// The checks run in order: login, then membership (either flag "1"), then a non-empty
         /// link. Type "0" copies the parsed address.
         /// </summary>
-        private void ClickAution(object sender, RoutedEventArgs e)
+        private void ClickCopy(object sender, RoutedEventArgs e)
         {
             if (talbeno.Utils.UserInfo.GetSettingString("userid") == null || talbeno.Utils.UserInfo.GetSettingString("userid") == "")
             {
@@ -50,7 +50,7 @@ namespace talbeno.Views
         }
 
         /// <summary>
-        /// Runs the same checks as ClickAution; type "1" downloads the video instead of copying its
+        /// Runs the same checks as ClickCopy; type "1" downloads the video instead of copying its
         /// address.
         /// </summary>
         private void ClickExport(object sender, RoutedEventArgs e)

@@ -10,9 +10,9 @@ using System.Windows.Media.Imaging;
 namespace talbeno.Views
 {
     /// <summary>
-    /// Absrtact.xaml 的交互逻辑
+    /// Painting.xaml 的交互逻辑
     /// </summary>
-    public partial class Absrtact : Page
+    public partial class Painting : Page
     {
         /// <summary>
         /// Looked up once, when the page is built; the login, membership and loading-overlay calls
@@ -40,7 +40,7 @@ namespace talbeno.Views
         /// generation is refused.
         /// </summary>
         string imageUrl = "";
-        public Absrtact()
+        public Painting()
         {
             InitializeComponent();
             this.DataContext = new PaintingViewModel();
@@ -187,19 +187,19 @@ namespace talbeno.Views
             }
 
 
-            var tt = await talbeno.Api.RequestApi.AiImage(data, type);
-            if (tt != null)
+            var result = await talbeno.Api.RequestApi.AiImage(data, type);
+            if (result != null)
             {
                 // Success needs both code "200" and message "SUCCESS". A 200 with any other
                 // message is reported as rejected content.
-                if (tt["code"].ToString() == "200")
+                if (result["code"].ToString() == "200")
                 {
-                    if (tt["message"].ToString() == "SUCCESS")
+                    if (result["message"].ToString() == "SUCCESS")
                     {
-                        var datas = (Newtonsoft.Json.Linq.JObject)tt["data"];
+                        var datas = (Newtonsoft.Json.Linq.JObject)result["data"];
                         resultImage.Source = new BitmapImage(new Uri(datas["results"].ToString()));
                         DescText.Visibility = Visibility.Hidden;
-                        SaveBoder.Visibility = Visibility.Visible;
+                        SaveBorder.Visibility = Visibility.Visible;
                         // Called only after an image is shown, so failed attempts never reach it.
                         Utils.Login.GetTime();
                     }
@@ -209,9 +209,9 @@ namespace talbeno.Views
                     }
 
                 }
-                else if (tt["message"] != null)
+                else if (result["message"] != null)
                 {
-                    HandyControl.Controls.Growl.Warning(tt["message"].ToString());
+                    HandyControl.Controls.Growl.Warning(result["message"].ToString());
                 }
                 else
                 {
@@ -236,8 +236,8 @@ namespace talbeno.Views
             sfd.FileName = datetime;
             sfd.DefaultExt = ".png"; //默认扩展名
             sfd.Filter = "PNG Image (*.png)|*.png";//定义文件类型，
-            var dilog = sfd.ShowDialog(); //显示对话框，等待用户选择
-            if (dilog == System.Windows.Forms.DialogResult.OK)
+            var dialogResult = sfd.ShowDialog(); //显示对话框，等待用户选择
+            if (dialogResult == System.Windows.Forms.DialogResult.OK)
             {
                 var filepath = sfd.FileName;
                 using (var fileStream = sfd.OpenFile())
@@ -285,14 +285,14 @@ namespace talbeno.Views
             WSTScroll.Visibility = Visibility.Hidden;
             this.type = 1;
         }
-        private void ChooseImprotCopywritingOfImage(object sender, MouseButtonEventArgs e)
+        private void ChooseImportCopywritingOfImage(object sender, MouseButtonEventArgs e)
         {
            
             var image = UploadImage();
             if (!string.IsNullOrEmpty(image))
             {
-                improtCopywritingOfImage_result.Visibility = Visibility.Hidden;
-                improtCopywritingOfImage_result2.Visibility = Visibility.Visible;
+                importCopywritingOfImage_result.Visibility = Visibility.Hidden;
+                importCopywritingOfImage_result2.Visibility = Visibility.Visible;
                 imageUrl = image;
                 ImageUpload.Source = new BitmapImage(new Uri(imageUrl));
 
@@ -314,18 +314,17 @@ namespace talbeno.Views
                 // The upload runs synchronously on the UI thread, so the window does not respond
                 // until it returns.
                 HandyControl.Controls.Growl.Info("图片上传中");
-                var FileName = openFileDialog.FileName;
+                var fileName = openFileDialog.FileName;
                 
                 // The limit is 8 * 1024 * 1024 = 8,388,608 bytes, and a file of exactly that size
                 // is refused.
-                if (GetFileLength(FileName) < 8 * 1024 * 1024)
+                if (GetFileLength(fileName) < 8 * 1024 * 1024)
                 {
-                    var img = FileName.Substring(FileName.LastIndexOf("\\") + 1).Split(".")[0];
                         var date = System.DateTime.Now;
                     // The key is web2/winImage/year/month/day/ followed by the user id, Unix
                     // seconds and the file's own extension. Month and day are not zero-padded,
                     // and two uploads by one user in the same second produce the same key.
-                    var url = talbeno.Utils.AliyunOssUtil.upload("web2/winImage/" + date.Year.ToString() + "/" + date.Month.ToString() + "/" + date.Day.ToString() + "/"  +Common.APP.UserId + (DateTimeOffset.Now).ToUnixTimeSeconds() + System.IO.Path.GetExtension(FileName), FileName);
+                    var url = talbeno.Utils.AliyunOssUtil.upload("web2/winImage/" + date.Year.ToString() + "/" + date.Month.ToString() + "/" + date.Day.ToString() + "/"  +Common.APP.UserId + DateTimeOffset.Now.ToUnixTimeSeconds() + System.IO.Path.GetExtension(fileName), fileName);
 
                     HandyControl.Controls.Growl.Success("图片上传成功");
                     return url.ToString();
